@@ -1,0 +1,26 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace DriverAssistant.Contracts.Shared.Components
+{
+    /// <summary>
+    /// Create body for a capacity task. ComponentType defaults to Capacity.
+    /// </summary>
+    public class CapacityComponentCreateRequest : ILoadStopComponent
+    {
+        [Required]
+        public ComponentStageType ComponentStageType { get; set; }
+
+        [Required]
+        public int SequenceNumber { get; set; }
+
+        [Required]
+        public string Title { get; set; }
+
+        public string Description { get; set; }
+
+        public string PostCompletedMessage { get; set; }
+
+        [Required]
+        public ComponentType ComponentType { get; set; } = ComponentType.Capacity;
+    }
+}

@@ -1,0 +1,68 @@
+namespace DriverAssistant.Mobile.BackgroundSync
+{
+    using DriverAssistant.Contracts.DriverApi;
+    using DriverAssistant.Mobile.EventModels;
+    using DriverAssistant.Mobile.Interfaces;
+    using DriverAssistant.Mobile.LocalDB;
+    using DriverAssistant.Mobile.Models;
+    using System;
+    using System.Linq;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// Looks for driver messages newer than those stored and counts how many rows were written
+    /// locally.
+    /// </summary>
+    public class DriverMessagesServerSync : IDriverMessagesServerSync
+    {
+        private readonly IDriverContext driverContext;
+
+        private readonly IHttpDataHelper httpDataHelper;
+
+        public DriverMessagesServerSync(IDriverContext driverContext, IHttpDataHelper httpDataHelper)
+        {
+            this.driverContext = driverContext;
+            this.httpDataHelper = httpDataHelper;
+        }
+
+        public async Task<int> SyncAsync()
+        {
+            int counter = 0;
+            try
+            {
+                // The highest stored MessageId is the lower bound of the server filter; 0 when no
+                // messages are stored, so all are requested.
+                var maxid = driverContext.Query<DriverMessage>().Max(a => (int?)a.MessageId) ?? 0;
+                var stopvms = new System.Collections.Generic.List<DriverMessage>();
+
+
+                var maxdatetime = driverContext.Query<DriverMessage>().Max(a => (DateTime?)a.UpdatedDateTime);
+                string url = $"odata/DriverMessagesOdata?$filter=MessageId gt {maxid}";
+                if (maxdatetime != null)
+                {
+                    // This clause compares with the current time, not with maxdatetime.
+                    url += $" or UpdatedDateTime gt {DateTimeOffset.Now.ToString("o")}";
+                }
+
+                await httpDataHelper.GetDataAsync<System.Collections.Generic.IEnumerable<DriverMessageResponse>>(new HttpEvents
+                {
+                    OnAccessDenied = () => { },
+                    OnError = msg => { }
+                }, url);
+
+
+                // stopvms is never filled from the response, so this loop writes nothing as the
+                // code stands.
+                foreach (var stopvm in stopvms)
+                {
+                    if (await driverContext.InsertOrReplaceAsync(stopvm) == 1)
+                    {
+                        counter++;
+                    }
+                }
+            }
+            catch (Exception) { }
+            return counter;
+        }
+    }
+}

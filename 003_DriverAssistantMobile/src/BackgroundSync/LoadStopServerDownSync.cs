@@ -1,0 +1,208 @@
+namespace DriverAssistant.Mobile.BackgroundSync
+{
+    using System;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using DriverAssistant.Contracts.DriverApi;
+    using DriverAssistant.Contracts.Shared;
+    using DriverAssistant.Contracts.Shared.Components;
+    using DriverAssistant.Contracts.Shared.DriverApi;
+    using DriverAssistant.Mobile.EventModels;
+    using DriverAssistant.Mobile.Interfaces;
+    using DriverAssistant.Mobile.LocalDB;
+    using DriverAssistant.Mobile.Models;
+
+    /// <summary>
+    /// Downloads load groups changed since the newest stored one and writes them with their stops
+    /// and components.
+    /// </summary>
+    public class LoadStopServerDownSync : ILoadStopServerDownSync
+    {
+        private readonly IDriverContext driverContext;
+
+        private readonly IHttpDataHelper httpDataHelper;
+
+
+        public LoadStopServerDownSync(IDriverContext driverContext, IHttpDataHelper httpDataHelper)
+        {
+            this.driverContext = driverContext;
+            this.httpDataHelper = httpDataHelper;
+
+        }
+
+
+        public async Task<int> SyncAsync()
+        {
+            try
+            {
+
+                LoadStopGroup lastLoadStopGroup = null;
+                // The group with the latest UpdatedDateTimeOffset sets the change cutoff sent to
+                // the server; with none stored, MinValue asks for everything.
+                var loadstopgroupcount = driverContext.Query<LoadStopGroup>().Count();
+                if (loadstopgroupcount > 0)
+                {
+                    var list = driverContext.Query<LoadStopGroup>().ToList();
+                    foreach (var loadStopGroup1 in list)
+                    {
+                        if (lastLoadStopGroup == null)
+                        {
+                            lastLoadStopGroup = loadStopGroup1;
+                            continue;
+                        }
+
+                        if (loadStopGroup1.UpdatedDateTimeOffset > lastLoadStopGroup.UpdatedDateTimeOffset)
+                        {
+                            lastLoadStopGroup = loadStopGroup1;
+                        }
+                    }
+                }
+
+                var request = new LoadStopGroupRequest { MaxUpdatedDateTime = DateTimeOffset.MinValue };
+                if (lastLoadStopGroup != null)
+                {
+                    request.MaxUpdatedDateTime = lastLoadStopGroup.UpdatedDateTimeOffset;
+                }
+
+                var activestops = await httpDataHelper.PostDataAsync<System.Collections.Generic.IEnumerable<Contracts.LoadStopGroupDriverResponse>>(new HttpEvents
+                {
+                    OnAccessDenied = () => { },
+                    OnError = msg => { },
+                    NoNetworkEvent = () => { }
+                }, request, "api/LoadStops/GetLoadStops");
+
+                var LoadStopGroupList = new System.Collections.Generic.List<LoadStopGroup>();
+                var LoadStopList = new System.Collections.Generic.List<LoadStop>();
+                var BaseLoadStopComponentList = new System.Collections.Generic.List<BaseLoadStopComponent>();
+
+                // A null response or Model throws here and the method returns 0 without writing
+                // anything.
+                foreach (var loadStopVM in activestops.Model)
+                {
+                    var LoadStopGroup = new LoadStopGroup
+                    {
+                        OfferAmount = loadStopVM.Offer,
+                        CompanyId = loadStopVM.CompanyId,
+                        CompletedDateTimeOffset = loadStopVM.CompletedDateTime,
+                        CreatedDateTimeOffset = loadStopVM.CreatedDateTime,
+                        Description = loadStopVM.Description,
+                        DriverId = loadStopVM.DriverId,
+                        LoadStopGroupId = loadStopVM.LoadStopGroupId,
+                        LoadStopGroupStatus = loadStopVM.LoadStopGroupStatus,
+                        UpdatedDateTimeOffset = loadStopVM.UpdatedDateTime
+                    };
+                    LoadStopGroupList.Add(LoadStopGroup);
+
+                    foreach (var stopVM in loadStopVM.LoadStops)
+                    {
+                        var loadStop = new LoadStop
+                        {
+                            City = stopVM.City,
+                            ContactName = stopVM.ContactName,
+                            Country = stopVM.Country,
+                            Latitude = stopVM.Latitude ?? 0,
+                            Longitude = stopVM.Longitude ?? 0,
+                            LoadStopId = stopVM.LoadStopId,
+                            OpenDateTimeOffset = stopVM.OpenDateTime,
+                            CloseDateTimeOffset = stopVM.CloseDateTime,
+                            CreatedDateTimeOffset = stopVM.CreatedDateTime,
+                            UpdatedDateTimeOffset = stopVM.UpdatedDateTime,
+                            State = stopVM.State,
+                            StopType = stopVM.StopType,
+                            LoadStopGroupId = LoadStopGroup.LoadStopGroupId,
+                            StopReferenceId = stopVM.StopReferenceId,
+                            StreetAddress = stopVM.StreetAddress,
+                            StreetAddress2 = stopVM.StreetAddress2,
+                            StreetAddress3 = stopVM.StreetAddress3,
+                            ZipCode = stopVM.ZipCode,
+                            DestinationName = stopVM.DestinationName,
+                            Dirty = false,
+                            TempReq = false,
+                            CompletedDateTimeOffset = stopVM.CompletedDateTime,
+                        };
+
+                        LoadStopList.Add(loadStop);
+
+                        foreach (var loadStopComponent in stopVM.LoadStopComponents)
+                        {
+                            var baseLoadStopComponent = new BaseLoadStopComponent
+                            {
+                                LoadStopComponentId = loadStopComponent.LoadStopComponentId,
+                                LoadStopId = loadStopComponent.LoadStopId,
+                                SequenceNumber = loadStopComponent.SequenceNumber,
+                                ComponentStageType = loadStopComponent.ComponentStageType,
+                                ComponentType = loadStopComponent.ComponentType,
+                                ServerCreatedDateTimeOffset = loadStopComponent.CreatedDateTime,
+                                ClientCompletedDateTimeOffset = loadStopComponent.ClientCompletedDateTime,
+                                ServerReceivedDateTimeOffset = loadStopComponent.ServerReceivedDateTime,
+                                Description = loadStopComponent.Description,
+                                Title = loadStopComponent.Title,
+                                PostCompletedMessage = loadStopComponent.PostCompletedMessage,
+                                Dirty = false,
+                                ComponentJSON = loadStopComponent.ComponentJSON
+                            };
+                            BaseLoadStopComponentList.Add(baseLoadStopComponent);
+                        }
+                    }
+                }
+
+                int loadstopgroupinsertcount = 0;
+                int loadstopinsertcount = 0;
+                int loadstopcomponentninsertcount = 0;
+                // An empty store gets a bulk insert; if any insert throws, all loads are purged so
+                // no partial tree is left.
+                if (loadstopgroupcount == 0)
+                {
+                    try
+                    {
+                        loadstopcomponentninsertcount += await driverContext.InsertAllAsync(BaseLoadStopComponentList);
+                        loadstopinsertcount += await driverContext.InsertAllAsync(LoadStopList);
+                        loadstopgroupinsertcount += await driverContext.InsertAllAsync(LoadStopGroupList);
+                    }
+                    catch (Exception)
+                    {
+                        await driverContext.PurgeLoadStopsAsync();
+                    }
+                }
+                else
+                {
+                    // Rows already stored are overwritten; server copies always carry Dirty false,
+                    // so a local change still waiting to upload is replaced.
+                    foreach (var loadStopComponent in BaseLoadStopComponentList)
+                    {
+                        loadstopcomponentninsertcount += driverContext.InsertOrReplace(loadStopComponent);
+                        // A Mobile_Message_Required component flags its stop with TempReq before
+                        // the stops are written, which is why components are handled first here.
+                        if (loadStopComponent.ComponentType == ComponentType.Mobile_Message_Required)
+                        {
+                            var stop = LoadStopList.FirstOrDefault(a => a.LoadStopId == loadStopComponent.LoadStopId);
+                            // Throws if the component's stop is not in this download, aborting the
+                            // rest of the write.
+                            stop.TempReq = true;
+                        }
+                    }
+
+                    foreach (var loadStop in LoadStopList)
+                    {
+                        loadstopinsertcount += driverContext.InsertOrReplace(loadStop);
+                    }
+
+                    foreach (var loadStopGroup in LoadStopGroupList)
+                    {
+                        loadstopgroupinsertcount += driverContext.InsertOrReplace(loadStopGroup);
+                    }
+                }
+
+
+                // Only the group count is returned, not stops or components.
+                return loadstopgroupinsertcount;
+            }
+            catch (Exception)
+            {
+            }
+
+            return 0;
+
+        }
+    }
+}

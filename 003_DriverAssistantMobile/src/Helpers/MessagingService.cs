@@ -1,0 +1,32 @@
+using DriverAssistant.Mobile.Interfaces;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace DriverAssistant.Mobile.Helpers
+{
+	public class MessagingService : IMessageService
+    {
+        /// <summary>
+        /// A blank or whitespace title shows nothing and returns a completed task, so callers can
+        /// pass an unset title and still await.
+        /// </summary>
+        public Task DisplayAlert(string title, string message, string cancel)
+        {
+            if (string.IsNullOrWhiteSpace(title))
+            {
+                return Task.CompletedTask;
+            }
+            // Before a main page exists this returns null, and awaiting a null task throws
+            // NullReferenceException.
+            return Application.Current?.MainPage?.DisplayAlert(title, message, cancel);
+        }
+        /// <summary>
+        /// No title check here; with no application or main page this returns null, and awaiting it
+        /// throws.
+        /// </summary>
+        public Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
+        {
+            return Application.Current?.MainPage?.DisplayAlert(title, message, accept, cancel);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DriverAssistant.Mobile.Interfaces
+{
+    public interface IPhoneDialer
+    {
+        /// <summary>
+        /// Opens the dialer with the given number.
+        /// </summary>
+        void MakePhoneCall(string number);
+    }
+}

@@ -1,0 +1,10 @@
+namespace DriverAssistant.Mobile.Interfaces
+{
+    public interface IPushToken
+    {
+        /// <summary>
+        /// Push token used for notification registration.
+        /// </summary>
+        string Token { get; set; }
+    }
+}

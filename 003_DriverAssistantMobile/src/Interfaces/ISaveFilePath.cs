@@ -1,0 +1,10 @@
+namespace DriverAssistant.Mobile.Interfaces
+{
+    public interface ISaveFilePath
+    {
+        /// <summary>
+        /// Root folder for saved files.
+        /// </summary>
+        string BaseFilePath { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace DriverAssistant.Mobile.Interfaces
+{
+    public enum Severity
+    {
+        /// <summary>
+        /// Values are ordered from least to most severe.
+        /// </summary>
+        Warning,
+        Error,
+        Critical,
+    }
+}

@@ -1,0 +1,26 @@
+using SQLiteConnection = SQLite.SQLiteConnection;
+using DriverAssistant.Mobile.Interfaces;
+using SQLite;
+
+namespace DriverAssistant.Mobile.LocalDB
+{
+    /// <summary>
+    /// Release initializer: creates tables without dropping them, so existing rows are kept and no
+    /// sample data is added.
+    /// </summary>
+    public class ReleaseDBInitializer : IDBInitializer
+    {
+        public SQLiteAsyncConnection Init(IDBConnectionString dbpath)
+        {
+            var sqlliteAsync = new SQLiteAsyncConnection(dbpath.ConnectionString, dbpath.Flags, true);
+            var conn = sqlliteAsync.GetConnection();
+
+            using (conn.Lock())
+            {
+                DriverContext.CreateTables(conn);
+            }
+
+            return sqlliteAsync;
+        }
+    }
+}

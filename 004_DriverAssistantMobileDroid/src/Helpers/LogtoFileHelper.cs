@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace DriverAssistant.Mobile.Droid.Helpers
+{
+    public static class LogtoFileHelper
+    {
+        /// <summary>
+        /// Appends one line to myfile.txt in the personal folder. Write errors are swallowed, so
+        /// logging never throws to the caller.
+        /// </summary>
+        public static void WriteExtra(string t)
+        {
+            string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "myfile.txt");
+            try
+            {
+                using (StreamWriter sw = new StreamWriter(path, true))
+                {
+                    sw.WriteLine(t);
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+
+            // Called only to trim the file. The returned lines are ignored.
+            Read();
+        }
+        public static string[] Read()
+        {
+            try
+            {
+                string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "myfile.txt");
+                var t = new string[0];
+
+                // Open the file to read from.
+                using (StreamReader sw = new StreamReader(path))
+                {
+                    t = sw.ReadToEnd().Split('\n');
+                }
+                // Once the file passes 100 lines, it is rewritten with 50 lines to keep it
+                // bounded. The returned array still holds every line that was read.
+                if (t.Length > 100)
+                {
+                    using (StreamWriter sw = new StreamWriter(path, false))
+                    {
+                        foreach (var l in t.Reverse().Take(50))
+                        {
+                            sw.WriteLine(l);
+                        }
+                    }
+
+                }
+                return t;
+            }
+            catch (Exception)
+            {
+
+            }
+            return new string[0];
+        }
+    } 
+}
