@@ -7,6 +7,8 @@ namespace DriverAssistant.Contracts.Shared
     {
         Android = 0,
 
-        IOS = 1
+        IOS = 1,
+
+        iOS = IOS
     }
 }

@@ -17,6 +17,18 @@ namespace DriverAssistant.Contracts.Shared
 
         Expired = 5,
 
-        UnAssigned = 6
+        UnAssigned = 6,
+
+        TransferOpenToInArrivalYard = 7,
+
+        TransferOpenToInArrivalYardWithWarning = 8,
+
+        TenderPending = Assigned,
+
+        Pending = Assigned,
+
+        Active = Accepted,
+
+        In_Transit = Accepted
     }
 }

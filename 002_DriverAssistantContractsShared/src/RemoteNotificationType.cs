@@ -19,6 +19,10 @@ namespace DriverAssistant.Contracts.Shared
         /// </summary>
         RemindInstallApp = 4001,
 
-        RemindAcceptLoad = 4002
+        RemindAcceptLoad = 4002,
+
+        EnterTemperature = Temperature,
+
+        TopPriorityNotification = 1001
     }
 }

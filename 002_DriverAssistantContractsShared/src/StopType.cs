@@ -9,6 +9,8 @@ namespace DriverAssistant.Contracts.Shared
 
         Dropoff = 1,
 
-        Both = 2
+        Both = 2,
+
+        Waypoint = 3
     }
 }

@@ -7,6 +7,14 @@ namespace DriverAssistant.Contracts.Shared.Components
     {
         Pre = 0,
 
-        During = 1   
+        During = 1,
+
+        StopArrive = Pre,
+
+        PreLoad = Pre,
+
+        StopDepart = During,
+
+        DuringLoad = During   
     }
 }

@@ -33,6 +33,20 @@ namespace DriverAssistant.Contracts.Shared.Components
 
         Temperature = 13,
 
-        TextField = 14
+        TextField = 14,
+
+        Accessorial = Accessorials,
+
+        Barcode = BarCodeScan,
+
+        ShipmentStatus = ShipmentStatusChange,
+
+        Signature = SignatureCapture,
+
+        eSignature = SignatureCapture,
+
+        Picture = ImageCapture,
+
+        Mobile_Message_Required = Temperature
     }
 }

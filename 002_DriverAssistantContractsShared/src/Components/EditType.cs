@@ -14,6 +14,8 @@ namespace DriverAssistant.Contracts.Shared.Components
 
         Changed = 2,
 
-        Removed = 3
+        Removed = 3,
+
+        Original = None
     }
 }

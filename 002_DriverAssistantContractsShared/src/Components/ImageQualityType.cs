@@ -9,6 +9,8 @@ namespace DriverAssistant.Contracts.Shared.Components
 
         Medium = 1,
 
-        High = 2
+        High = 2,
+
+        Normal = Medium
     }
 }

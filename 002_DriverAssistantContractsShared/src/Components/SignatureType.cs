@@ -7,6 +7,10 @@ namespace DriverAssistant.Contracts.Shared.Components
     {
         Signature = 0,
 
-        Initials = 1
+        Initials = 1,
+
+        Initial = Initials,
+
+        Electronic = Signature
     }
 }

@@ -9,6 +9,10 @@ namespace DriverAssistant.Contracts.Shared.Components
 
         Number = 1,
 
-        PhoneNumber = 2
+        PhoneNumber = 2,
+
+        Text = String,
+
+        Phone = PhoneNumber
     }
 }

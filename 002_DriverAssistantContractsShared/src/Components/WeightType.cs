@@ -11,6 +11,8 @@ namespace DriverAssistant.Contracts.Shared.Components
         Pounds = 0,
 
         [Display(Name = "kg")]
-        Kilograms = 1
+        Kilograms = 1,
+
+        Lbs = Pounds
     }
 }
