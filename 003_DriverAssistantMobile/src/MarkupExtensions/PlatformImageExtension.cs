@@ -1,5 +1,4 @@
 using System;
-using DriverAssistant.Mobile.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

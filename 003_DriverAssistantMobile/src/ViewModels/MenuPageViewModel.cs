@@ -5,7 +5,6 @@ using DriverAssistant.Mobile.Pages.Info;
 using DriverAssistant.Mobile.Pages.Messages;
 using DriverAssistant.Mobile.Pages.Stops;
 using DriverAssistant.Mobile.UserControls;
-using DriverAssistant.Mobile.Utilities;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Essentials;

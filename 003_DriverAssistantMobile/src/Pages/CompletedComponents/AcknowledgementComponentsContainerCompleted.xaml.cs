@@ -1,6 +1,5 @@
 using DriverAssistant.Mobile.LocalDB;
 using DriverAssistant.Mobile.Pages.Components;
-using DriverAssistant.Mobile.ViewModels.AdditionalComponentsViewModel;
 using DriverAssistant.Mobile.ViewModels.CompletedViewModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using Autofac;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Mobile.LocalDB;
-using DriverAssistant.Mobile.LocalDB.Models;
 using DriverAssistant.Mobile.Pages.Components;
 using DriverAssistant.Mobile.ViewModels.CompletedViewModel;
 using System;

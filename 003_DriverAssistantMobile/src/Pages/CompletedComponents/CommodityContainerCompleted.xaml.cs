@@ -1,5 +1,4 @@
 using DriverAssistant.Contracts.Shared.Components;
-using DriverAssistant.Contracts.Shared.Workflow;
 using DriverAssistant.Mobile.LocalDB;
 using DriverAssistant.Mobile.Pages.Components;
 using DriverAssistant.Mobile.ViewModels;

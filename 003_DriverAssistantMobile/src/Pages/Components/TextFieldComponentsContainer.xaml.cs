@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DriverAssistant.Mobile.Helpers;
-using DriverAssistant.Mobile.Pages.InspectionPages;
 using DriverAssistant.Mobile.ViewModels.Components;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,6 @@ using DriverAssistant.Mobile.ViewModels.Components;
 using ZXing;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.LocalDB;
-using Microsoft.AppCenter.Crashes;
 
 namespace DriverAssistant.Mobile.Pages.Controls
 {

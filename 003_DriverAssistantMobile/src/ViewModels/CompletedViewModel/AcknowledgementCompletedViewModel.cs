@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DriverAssistant.Mobile.Models;
 using DriverAssistant.Mobile.ViewModels.Components;
 using DriverAssistant.Contracts.Shared.Components;
-using DriverAssistant.Mobile.Models.Base;
 using System.Collections.ObjectModel;
 
 namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel

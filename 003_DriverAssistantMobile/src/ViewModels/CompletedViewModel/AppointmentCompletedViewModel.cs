@@ -6,7 +6,6 @@ using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.Models;
 using DriverAssistant.Mobile.ViewModels.Components;
 using DriverAssistant.Contracts.Shared.Components;
-using DriverAssistant.Mobile.Models.Base;
 
 namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
 {

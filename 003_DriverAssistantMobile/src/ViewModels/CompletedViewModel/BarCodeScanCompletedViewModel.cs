@@ -4,7 +4,6 @@ using DriverAssistant.Mobile.ViewModels.Components;
 using System.Threading.Tasks;
 using SQLite;
 using DriverAssistant.Contracts.Shared.Components;
-using DriverAssistant.Mobile.Models.Base;
 
 namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
 {

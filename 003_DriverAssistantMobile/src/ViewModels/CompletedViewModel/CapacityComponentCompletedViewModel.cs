@@ -5,7 +5,6 @@ using DriverAssistant.Mobile.ViewModels.Components;
 using DriverAssistant.Mobile.Extensions;
 using SQLite;
 using System.Collections.Generic;
-using DriverAssistant.Mobile.Models.Base;
 using System.Threading.Tasks;
 
 namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel

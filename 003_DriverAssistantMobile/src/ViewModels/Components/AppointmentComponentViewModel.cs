@@ -2,7 +2,6 @@ using DriverAssistant.Contracts.Shared.Components;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.LocalDB;
 using DriverAssistant.Mobile.Models;
-using Microsoft.AppCenter.Crashes;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

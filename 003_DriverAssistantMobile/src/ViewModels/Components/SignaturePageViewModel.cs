@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using System.Windows.Input;
 using DriverAssistant.Mobile.Interfaces;
-using DriverAssistant.Mobile.Models.Base;
 using DriverAssistant.Contracts.Shared.Components;
 using DriverAssistant.Mobile.LocalDB;
 using System.Threading.Tasks;

@@ -7,7 +7,6 @@ using DriverAssistant.Contracts.Shared.Components;
 using SQLite;
 using DriverAssistant.Mobile.LocalDB;
 using System.Threading.Tasks;
-using DriverAssistant.Mobile.Models.Base;
 
 namespace DriverAssistant.Mobile.ViewModels.Components
 {
