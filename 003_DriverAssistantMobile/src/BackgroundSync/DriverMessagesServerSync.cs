@@ -40,19 +40,27 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 string url = $"odata/DriverMessagesOdata?$filter=MessageId gt {maxid}";
                 if (maxdatetime != null)
                 {
-                    // This clause compares with the current time, not with maxdatetime.
-                    url += $" or UpdatedDateTime gt {DateTimeOffset.Now.ToString("o")}";
+                    // The stored UpdatedDateTime is UTC.
+                    url += $" or UpdatedDateTime gt {DateTime.SpecifyKind(maxdatetime.Value, DateTimeKind.Utc).ToString("o")}";
                 }
 
-                await httpDataHelper.GetDataAsync<System.Collections.Generic.IEnumerable<DriverMessageResponse>>(new HttpEvents
+                var response = await httpDataHelper.GetDataAsync<System.Collections.Generic.IEnumerable<DriverMessageResponse>>(new HttpEvents
                 {
                     OnAccessDenied = () => { },
                     OnError = msg => { }
                 }, url);
+                if (response.IsSuccess)
+                {
+                    stopvms.AddRange(response.Model.Select(a => new DriverMessage
+                    {
+                        MessageId = a.MessageId,
+                        CompanyId = a.CompanyId,
+                        Message = a.Message,
+                        CreatedDateTimeOffset = a.CreatedDateTime,
+                        UpdatedDateTimeOffset = a.CreatedDateTime
+                    }));
+                }
 
-
-                // stopvms is never filled from the response, so this loop writes nothing as the
-                // code stands.
                 foreach (var stopvm in stopvms)
                 {
                     if (await driverContext.InsertOrReplaceAsync(stopvm) == 1)

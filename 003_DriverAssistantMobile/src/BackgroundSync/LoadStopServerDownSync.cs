@@ -117,7 +117,9 @@ namespace DriverAssistant.Mobile.BackgroundSync
                             ZipCode = stopVM.ZipCode,
                             DestinationName = stopVM.DestinationName,
                             Dirty = false,
-                            TempReq = false,
+                            // A Mobile_Message_Required component flags its stop as needing
+                            // temperatures, on the first download as on later ones.
+                            TempReq = stopVM.LoadStopComponents.Any(a => a.ComponentType == ComponentType.Mobile_Message_Required),
                             CompletedDateTimeOffset = stopVM.CompletedDateTime,
                         };
 
@@ -171,15 +173,6 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     foreach (var loadStopComponent in BaseLoadStopComponentList)
                     {
                         loadstopcomponentninsertcount += driverContext.InsertOrReplace(loadStopComponent);
-                        // A Mobile_Message_Required component flags its stop with TempReq before
-                        // the stops are written, which is why components are handled first here.
-                        if (loadStopComponent.ComponentType == ComponentType.Mobile_Message_Required)
-                        {
-                            var stop = LoadStopList.FirstOrDefault(a => a.LoadStopId == loadStopComponent.LoadStopId);
-                            // Throws if the component's stop is not in this download, aborting the
-                            // rest of the write.
-                            stop.TempReq = true;
-                        }
                     }
 
                     foreach (var loadStop in LoadStopList)

@@ -10,7 +10,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
     /// <summary>
     /// Runs one background sync pass that uploads stop changes, refreshes company data, announces
-    /// new stops and sends temperatures.
+    /// new stops, downloads driver messages and sends temperatures.
     /// </summary>
     public class SyncService : ISyncService
     {
@@ -97,6 +97,8 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 {
                     messageCenterService.Send<NewLoadStopEvent>(new NewLoadStopEvent(), NewLoadStopEvent.name);
                 }
+
+                await driverMessagesServerSync.SyncAsync();
 
                 await temperatureServerSync.SyncAsync();
             }

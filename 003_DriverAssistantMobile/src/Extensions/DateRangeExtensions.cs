@@ -9,7 +9,7 @@ namespace DriverAssistant.Mobile.Extensions
         /// Ranges touching only at an endpoint do not overlap, because both comparisons are strict;
         /// a range ending at 10:00 misses one starting at 10:00.
         /// </summary>
-        public static bool IsOverlapping(DateRange d1, DateRange d2)
+        public static bool IsOverlapping(this DateRange d1, DateRange d2)
         {
             return d1.Start < d2.End &&
                     d2.Start < d1.End;

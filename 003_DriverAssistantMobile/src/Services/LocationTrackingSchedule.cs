@@ -1,3 +1,4 @@
+using DriverAssistant.Contracts.Shared;
 using DriverAssistant.Mobile.Extensions;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.LocalDB;
@@ -17,7 +18,7 @@ namespace DriverAssistant.Mobile.Services
             this.driverContext = driverContext;
         }
         /// <summary>
-        /// Tracking is due when, for any picked group, a stop's open time or the span between two
+        /// Tracking is due when, for any accepted group, a stop's open time or the span between two
         /// consecutive open times overlaps the window. For example, at 10:00 the window is 06:00 to
         /// 12:00. Stops opening at 03:00 and 14:00 each miss it, but their span 03:00 to 14:00
         /// overlaps.
@@ -31,7 +32,7 @@ namespace DriverAssistant.Mobile.Services
                 End = DateTimeOffset.Now.AddHours(2),
             };
 
-            var loadStopGroups = await driverContext.QueryAsync<LoadStopGroup>().Where(a => a.LoadStopGroupStatus == LoadStopGroupStatuses.Picked).ToListAsync();
+            var loadStopGroups = await driverContext.QueryAsync<LoadStopGroup>().Where(a => a.LoadStopGroupStatus == LoadStopStatus.Accepted).ToListAsync();
             foreach (var item in loadStopGroups)
             {
                 // Stops are sorted by open time so that consecutive pairs form spans; only the
