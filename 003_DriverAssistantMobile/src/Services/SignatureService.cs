@@ -22,7 +22,7 @@ namespace DriverAssistant.Mobile.Services
 
         public bool IsBlank => this.sigPadView.IsBlank;
 
-        public Task<Stream> GetImageStreamAsync(SignatureImageFormat format, ImageConstructionSettings_ settings)
+        public Task<Stream> GetImageStreamAsync(EnumTypes.SignatureImageFormat format, ImageConstructionSettings_ settings)
         {
             // The caller's settings type is copied field by field into the library's own settings
             // type; only crop, stroke colour and background colour are carried over.
@@ -32,7 +32,7 @@ namespace DriverAssistant.Mobile.Services
                 StrokeColor = settings.StrokeColor,
                 BackgroundColor = settings.BackgroundColor
             };
-            return this.sigPadView.GetImageStreamAsync(format, imageSettings);
+            return this.sigPadView.GetImageStreamAsync((SignaturePad.Forms.SignatureImageFormat)format, imageSettings);
         }
     }
 }
