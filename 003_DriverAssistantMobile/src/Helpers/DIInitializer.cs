@@ -218,9 +218,8 @@ namespace DriverAssistant.Mobile.Helpers
 
             builder.RegisterType<PhoneNumberVerificationViewModel>();
             builder.RegisterType<DriverProfileViewModel>();
-            builder.RegisterType<AcceptLoadStopInfoViewModel>();
+            builder.RegisterType<ApprovalDetailViewModel>();
             builder.RegisterType<AcceptLoadStopsViewModel>();
-            builder.RegisterType<ApprovedStopDetailsPageViewModel>();
             builder.RegisterType<AuthenticationViewModel>();
             builder.RegisterType<MenuPageViewModel>();
             builder.RegisterType<AppointmentComponentViewModel>();

@@ -7,12 +7,12 @@ namespace DriverAssistant.Mobile.Helpers
 	public class MessagingService : IMessageService
     {
         /// <summary>
-        /// A blank or whitespace title shows nothing and returns a completed task, so callers can
-        /// pass an unset title and still await.
+        /// With neither a title nor a message there is nothing to show, so a completed task is
+        /// returned and callers can still await.
         /// </summary>
         public Task DisplayAlert(string title, string message, string cancel)
         {
-            if (string.IsNullOrWhiteSpace(title))
+            if (string.IsNullOrWhiteSpace(title) && string.IsNullOrWhiteSpace(message))
             {
                 return Task.CompletedTask;
             }

@@ -39,7 +39,15 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
             }
         }
 
-        public string CommentText { get; set; }
+        public string CommentText
+        {
+            get => _CommentText;
+            set
+            {
+                _CommentText = value;
+                OnPropertyChanged();
+            }
+        }
 
         #endregion Public fields
 
@@ -49,6 +57,7 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
         /// </summary>
         private string _Title = string.Empty;
         private string _Description = string.Empty;
+        private string _CommentText = string.Empty;
         #endregion Private fields
 
         #region Public methods

@@ -18,8 +18,8 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
         public string Title { get { return _Title; } set { _Title = value; OnPropertyChanged(nameof(Title)); } }
         public string Description { get { return _Description; } set { _Description = value; OnPropertyChanged(nameof(Description)); } }
         public IEnumerable<string> CompanyShipmentStatuses { get; set; }
-        public string Result { get; set; }
-        string _Title = string.Empty, _Description = string.Empty;
+        public string Result { get { return _Result; } set { _Result = value; OnPropertyChanged(nameof(Result)); } }
+        string _Title = string.Empty, _Description = string.Empty, _Result;
         /// <summary>
         /// The view is its own binding context, so the XAML bindings read Title, Description and
         /// Result from its properties.

@@ -32,6 +32,7 @@ namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
                 {
                     _ResultType = value;
                     OnPropertyChanged("ResultType");
+                    OnPropertyChanged("CapacityResult");
                 }
 
             }

@@ -95,6 +95,8 @@ namespace DriverAssistant.Mobile.ViewModels.Components
                     // those reads is not blocked.
                     SaveCommandRunning = true;
                     component.SetComponent<ShipmentStatusChangeComponent>(statusComponent);
+                    component.ClientCompletedDateTimeOffset = CompletedDateTime = DateTimeOffset.Now;
+                    component.Dirty = true;
                     // UpdateAsync returns the number of rows written; a sync is started only when
                     // something changed. The sync is not awaited.
                     if (await driverContext.UpdateAsync(component) != 0)

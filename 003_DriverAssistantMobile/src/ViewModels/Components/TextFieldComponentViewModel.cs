@@ -23,8 +23,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         private IMessageService messageService { get; set; }
 
         /// <summary>
-        /// Not set in this class, so KeyboardType gives the default keyboard unless the value is
-        /// set elsewhere.
+        /// Taken from the component on load; KeyboardType follows it.
         /// </summary>
         private ValidationType _ValidationType { get; set; }
         private string _Result = string.Empty;
@@ -91,6 +90,8 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             Title = component1.Title;
             Description = component1.Description;
             Result = component2.Result;
+            _ValidationType = component2.ValidationType;
+            OnPropertyChanged(nameof(KeyboardType));
             BaseComponentId = component1.LoadStopComponentId;
         }
 
