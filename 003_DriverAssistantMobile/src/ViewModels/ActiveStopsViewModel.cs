@@ -145,7 +145,7 @@ namespace DriverAssistant.Mobile.ViewModels
         {
             this.tempTrack = await this.tempService.IsTrackingDueAsync();
             // Only stops in accepted groups with no CompletedDateTime are listed.
-            var loadStops = await this.creationLoadStopViewsFactory.GetLoadStops(a => a.LoadStopGroupStatus == LoadStopGroupState.Accepted, a => !a.CompletedDateTime.HasValue);
+            var loadStops = await this.creationLoadStopViewsFactory.GetLoadStops(a => a.LoadStopGroupStatus == DriverAssistant.Contracts.Shared.LoadStopStatus.Accepted, a => !a.CompletedDateTime.HasValue);
             var tmp = new List<LoadStopsSeperatorHeaderViewModel>();
             foreach (var item in loadStops)
             {
