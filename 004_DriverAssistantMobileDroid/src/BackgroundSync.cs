@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Util;
 using DriverAssistant.Mobile.BackgroundSync;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.Droid.BackgroundServices;

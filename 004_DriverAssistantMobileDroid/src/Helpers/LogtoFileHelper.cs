@@ -38,15 +38,15 @@ namespace DriverAssistant.Mobile.Droid.Helpers
                 // Open the file to read from.
                 using (StreamReader sw = new StreamReader(path))
                 {
-                    t = sw.ReadToEnd().Split('\n');
+                    t = sw.ReadToEnd().TrimEnd('\n').Split('\n');
                 }
-                // Once the file passes 100 lines, it is rewritten with 50 lines to keep it
-                // bounded. The returned array still holds every line that was read.
+                // Once the file passes 100 lines, it is rewritten with its newest 50 lines, in
+                // order, to keep it bounded. The returned array still holds every line that was read.
                 if (t.Length > 100)
                 {
                     using (StreamWriter sw = new StreamWriter(path, false))
                     {
-                        foreach (var l in t.Reverse().Take(50))
+                        foreach (var l in t.Skip(t.Length - 50))
                         {
                             sw.WriteLine(l);
                         }
