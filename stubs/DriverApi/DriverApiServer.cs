@@ -427,6 +427,9 @@ namespace DriverAssistant.DriverApi.Stub
                 return Json(state.Messages.Where(m => m.DriverId == driver.DriverId
                     && ((minId == null && after == null) || (minId != null && m.MessageId > minId) || (after != null && m.CreatedDateTime > after))).ToList());
             }));
+
+            // The app's server check (Settings): the server's version text.
+            app.MapGet("api/ping", (HttpContext context) => Authorized(state, context, driver => Results.Text(typeof(DriverApiServer).Assembly.GetName().Version.ToString(3))));
         }
     }
 }

@@ -72,9 +72,18 @@ namespace Xamarin.Essentials
         {
         }
 
-        /// <summary>Location while the app is in use.</summary>
+        /// <summary>Location while the app is in use; granted with LocationAlways too, as Android
+        /// grants foreground location along with background location.</summary>
         public class LocationWhenInUse : BasePermission
         {
+            public override Task<PermissionStatus> CheckStatusAsync()
+            {
+                lock (DeviceState.GrantedPermissions)
+                {
+                    if (DeviceState.GrantedPermissions.Contains(typeof(LocationAlways))) return Task.FromResult(PermissionStatus.Granted);
+                }
+                return base.CheckStatusAsync();
+            }
         }
     }
 
