@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -15,80 +14,24 @@ namespace DriverAssistant.Mobile.ViewModels
     /// Lists the stops done so far in taken or completed loads, grouped under one header per day
     /// (headers as on the active stops list), latest day first, with pull-to-refresh.
     /// </summary>
-    public class CompletedStopsViewModel : IViewModel
+    public class CompletedStopsViewModel : LoadStopListViewModel<LoadStopsSeperatorHeaderViewModel>
     {
         private readonly ICreationLoadStopViewsFactory creationLoadStopViewsFactory;
-        private readonly IAuthenticatedSyncService syncService;
-        private ObservableCollection<LoadStopsSeperatorHeaderViewModel> loadStopGroup = new ObservableCollection<LoadStopsSeperatorHeaderViewModel>();
-        private bool showEmptyMessage;
-        private bool isRefreshing;
 
         public CompletedStopsViewModel(ICreationLoadStopViewsFactory creationLoadStopViewsFactory, INavigateService navigateService, IAuthenticatedSyncService syncService)
+            : base(syncService)
         {
             this.creationLoadStopViewsFactory = creationLoadStopViewsFactory;
-            this.syncService = syncService;
             GoToPendingPage = new Command(() => navigateService.SetDetailPage<PendingStopsGroupListPage>());
-            RefreshCommand = new Command(async () =>
-            {
-                IsRefreshing = true;
-                try
-                {
-                    await syncService.TryToSyncAsync();
-                    await refresh();
-                }
-                catch
-                {
-                    // A failed sync or read keeps the list as it was; the spinner is reset below.
-                }
-                IsRefreshing = false;
-            });
         }
 
         public ICommand GoToPendingPage { get; private set; }
-
-        public ICommand RefreshCommand { get; private set; }
-
-        public ObservableCollection<LoadStopsSeperatorHeaderViewModel> LoadStopGroup
-        {
-            get { return loadStopGroup; }
-            set
-            {
-                loadStopGroup = value;
-                OnPropertyChanged(nameof(LoadStopGroup));
-            }
-        }
-
-        public bool ShowEmptyMessage
-        {
-            get { return showEmptyMessage; }
-            set
-            {
-                showEmptyMessage = value;
-                OnPropertyChanged(nameof(ShowEmptyMessage));
-                OnPropertyChanged(nameof(ifEmpty));
-            }
-        }
-
-        public bool ifEmpty
-        {
-            get { return !ShowEmptyMessage; }
-        }
-
-        public bool IsRefreshing
-        {
-            get { return isRefreshing; }
-            set
-            {
-                isRefreshing = value;
-                OnPropertyChanged(nameof(IsRefreshing));
-            }
-        }
 
         /// <summary>
         /// Stops with a completion time in groups that are Completed or still Accepted (a load part
         /// way through), as the menu counts them.
         /// </summary>
-        public async Task refresh()
+        protected override async Task<IEnumerable<LoadStopsSeperatorHeaderViewModel>> Load()
         {
             var loadStops = await creationLoadStopViewsFactory.GetLoadStops(
                 a => a.LoadStopGroupStatus == LoadStopStatus.Completed || a.LoadStopGroupStatus == LoadStopStatus.Accepted,
@@ -100,8 +43,7 @@ namespace DriverAssistant.Mobile.ViewModels
                 foreach (var stop in day) group.Add(stop);
                 groups.Add(group);
             }
-            LoadStopGroup = new ObservableCollection<LoadStopsSeperatorHeaderViewModel>(groups.OrderByDescending(g => g.DateOrder));
-            ShowEmptyMessage = !groups.Any();
+            return groups.OrderByDescending(g => g.DateOrder);
         }
     }
 }
