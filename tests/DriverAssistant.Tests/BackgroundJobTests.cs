@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Android.App.Job;
-using Android.Content;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
 using DriverAssistant.Mobile.BackgroundSync;
@@ -14,8 +12,6 @@ using DriverAssistant.Mobile.Pages.Login;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
-using AndroidApp = Android.App.Application;
-using NotificationManager = Android.App.NotificationManager;
 
 namespace DriverAssistant.Tests
 {
@@ -33,12 +29,6 @@ namespace DriverAssistant.Tests
             this.phone = phone;
         }
 
-        private static NotificationManager Notifications => (NotificationManager)AndroidApp.Context.GetSystemService(Context.NotificationService);
-
-        private static JobScheduler Scheduler => (JobScheduler)AndroidApp.Context.GetSystemService(Context.JobSchedulerService);
-
-        private AuthenticationDriverResponse OnServer(AuthenticationDriverResponse driver) => phone.Server.State.Drivers.Single(d => d.DriverId == driver.DriverId);
-
         /// <summary>
         /// Accepts group 1 of the driver's copy (it has his id): its first stop opens within the
         /// location window, its second asks for temperatures.
@@ -52,7 +42,7 @@ namespace DriverAssistant.Tests
         public async Task SignInSchedulesTheJobWhosePassSyncsAndIsLogged()
         {
             var driver = phone.SignIn();
-            var job = Scheduler.AllPendingJobs.Single(j => j.Id == 44);
+            var job = Phone.Scheduler.AllPendingJobs.Single(j => j.Id == 44);
             Assert.True(job.IsPeriodic && job.IsPersisted);
             Assert.Equal(900000, job.IntervalMillis);
 
@@ -104,7 +94,7 @@ namespace DriverAssistant.Tests
             var due = 0;
             var center = phone.Resolve<IMessagingCenter>();
             center.Subscribe<TemperatureDueEvent>(this, TemperatureDueEvent.name, e => due++);
-            Notifications.Cancel((int)RemoteNotificationType.EnterTemperature);
+            Phone.Notifications.Cancel((int)RemoteNotificationType.EnterTemperature);
             try
             {
                 await phone.RunJobs();
@@ -115,7 +105,7 @@ namespace DriverAssistant.Tests
             }
 
             Assert.Equal(1, due);
-            Assert.True(Notifications.Tap((int)RemoteNotificationType.EnterTemperature));
+            Assert.True(Phone.Notifications.Tap((int)RemoteNotificationType.EnterTemperature));
             phone.Until(() => phone.Page is EnterTemperaturePage);
             await phone.Ui(async () => await phone.Resolve<INavigateService>().PopModalAsync());
         }
@@ -126,7 +116,7 @@ namespace DriverAssistant.Tests
             var token = "push-" + Guid.NewGuid();
             phone.Resolve<IPushToken>().Token = token;
             var driver = phone.SignIn();
-            phone.Until(() => { lock (phone.Server.State) return OnServer(driver).DriverPushNotificationToken == token; });
+            phone.Until(() => { lock (phone.Server.State) return phone.OnServer(driver).DriverPushNotificationToken == token; });
         }
 
         [Fact]
@@ -136,15 +126,15 @@ namespace DriverAssistant.Tests
             // The driver signed in on another phone: the server took a new token.
             lock (phone.Server.State)
             {
-                OnServer(driver).DriverApiToken = Guid.NewGuid();
+                phone.OnServer(driver).DriverApiToken = Guid.NewGuid();
             }
             phone.Resolve<ILocalPushNotice>().PushNotice(RemoteNotificationType.TopPriorityNotification, "Dispatch", "Call dispatch.");
-            Assert.True(Notifications.Tap((int)RemoteNotificationType.TopPriorityNotification));
+            Assert.True(Phone.Notifications.Tap((int)RemoteNotificationType.TopPriorityNotification));
 
             phone.Until(() => phone.Page is TermsandConditionsPage);
             Assert.Empty(phone.Db.Query<Driver>().ToList());
             Assert.Empty(phone.Db.Query<LoadStop>().ToList());
-            Assert.DoesNotContain(Scheduler.AllPendingJobs, j => j.Id == 44);
+            Assert.DoesNotContain(Phone.Scheduler.AllPendingJobs, j => j.Id == 44);
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Android.App.Job;
-using Android.Content;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
 using DriverAssistant.Mobile.Interfaces;
@@ -18,8 +16,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using AndroidApp = Android.App.Application;
-using NotificationManager = Android.App.NotificationManager;
 
 namespace DriverAssistant.Tests
 {
@@ -36,31 +32,6 @@ namespace DriverAssistant.Tests
         {
             this.phone = phone;
         }
-
-        private static NotificationManager Notifications => (NotificationManager)AndroidApp.Context.GetSystemService(Context.NotificationService);
-
-        /// <summary>
-        /// The driver opens a side menu entry.
-        /// </summary>
-        private void Menu(string title) => UiThread.Invoke(() =>
-        {
-            var list = Phone.Views(((FlyoutPage)phone.App.MainPage).Flyout).OfType<ListView>().Single();
-            list.SelectedItem = ((IEnumerable<MasterPageItem>)list.ItemsSource).Single(i => i.Title == title);
-        });
-
-        /// <summary>
-        /// A settings button: they sit in the list's footer, which Phone.Views does not walk.
-        /// </summary>
-        private static Button SettingsButton(Page settings, string text) =>
-            Phone.Views(Phone.Views(settings).OfType<ListView>().Single().FooterElement).OfType<Button>().Single(b => b.Text == text);
-
-        private void TapSetting(Page settings, string text)
-        {
-            UiThread.Invoke(() => ((IButtonController)SettingsButton(settings, text)).SendClicked());
-            phone.Idle();
-        }
-
-        private AuthenticationDriverResponse OnServer(AuthenticationDriverResponse driver) => phone.Server.State.Drivers.Single(d => d.DriverId == driver.DriverId);
 
         [Fact]
         public async Task TemperatureReadingIsSavedAndUploadedOnce()
@@ -95,7 +66,7 @@ namespace DriverAssistant.Tests
         {
             phone.SignIn();
             phone.Resolve<ILocalPushNotice>().PushNotice(RemoteNotificationType.DriverMessage, "New message", "Where are you?");
-            Assert.True(Notifications.Tap((int)RemoteNotificationType.DriverMessage));
+            Assert.True(Phone.Notifications.Tap((int)RemoteNotificationType.DriverMessage));
             phone.Until(() => phone.Page is DriverMessagesPage);
             var list = (CompanyMessageViewModel)phone.Page.BindingContext;
             phone.Until(() => phone.Ui(() => list.messageGroups.Count) == 2);
@@ -118,7 +89,7 @@ namespace DriverAssistant.Tests
         public void ProfileIsSavedAndUploaded()
         {
             var driver = phone.SignIn();
-            Menu("Profile");
+            phone.Menu("Profile");
             phone.Until(() => phone.Page is ProfilePage);
             var page = phone.Page;
             UiThread.Invoke(() =>
@@ -135,7 +106,7 @@ namespace DriverAssistant.Tests
 
             phone.Until(() =>
             {
-                lock (phone.Server.State) return (OnServer(driver).DriversLicenseState, OnServer(driver).DriversLicenseNumber, OnServer(driver).DOTNumber) == ("TX", "T7654321", "2718281");
+                lock (phone.Server.State) return (phone.OnServer(driver).DriversLicenseState, phone.OnServer(driver).DriversLicenseNumber, phone.OnServer(driver).DOTNumber) == ("TX", "T7654321", "2718281");
             });
             phone.Until(() => !phone.Db.Query<Driver>().First().Dirty);
         }
@@ -144,11 +115,11 @@ namespace DriverAssistant.Tests
         public async Task SettingsToolsDoWhatTheySay()
         {
             var driver = phone.SignIn();
-            Menu("Settings");
+            phone.Menu("Settings");
             phone.Until(() => phone.Page is SettingsPage);
             var settings = phone.Page;
 
-            TapSetting(settings, "VIEW LOGS");
+            phone.Tap("VIEW LOGS");
             phone.Until(() => phone.Page is JobLogPage);
             Assert.Contains(((JobLogPage)phone.Page).Logs, l => l.Contains("Successfully Scheduled Job"));
             await phone.Ui(async () => await phone.Resolve<INavigateService>().PopAsync());
@@ -158,14 +129,14 @@ namespace DriverAssistant.Tests
             {
                 phone.Server.State.Messages.Add(new Contracts.DriverApi.DriverMessageResponse { MessageId = driver.DriverId + 500, DriverId = driver.DriverId, CompanyId = 1, Message = "Dock 4 is free.", CreatedDateTime = DateTimeOffset.Now });
             }
-            TapSetting(settings, "Sync Now");
+            phone.Tap("Sync Now");
             phone.Until(() => phone.Db.Query<DriverMessage>().ToList().Any(m => m.Message == "Dock 4 is free."));
 
             try
             {
                 DeviceState.Location = new Location(34.05, -118.25);
-                phone.Until(() => phone.Ui(() => SettingsButton(settings, "Send Status").IsEnabled));
-                TapSetting(settings, "Send Status");
+                phone.Until(() => phone.Ui(() => Phone.Views(settings).OfType<Button>().Single(b => b.Text == "Send Status").IsEnabled));
+                phone.Tap("Send Status");
                 phone.Until(() => { lock (phone.Server.State) return phone.Server.State.Locations.Any(l => l.DriverId == driver.DriverId && l.Request.Latitude == 34.05 && l.Request.Longitude == -118.25); });
             }
             finally
@@ -173,16 +144,16 @@ namespace DriverAssistant.Tests
                 DeviceState.Location = null;
             }
 
-            Notifications.Cancel((int)RemoteNotificationType.EnterTemperature);
-            TapSetting(settings, "Test");
-            Assert.True(Notifications.ActiveNotifications.ContainsKey((int)RemoteNotificationType.EnterTemperature));
+            Phone.Notifications.Cancel((int)RemoteNotificationType.EnterTemperature);
+            phone.Tap("Test");
+            Assert.True(Phone.Notifications.ActiveNotifications.ContainsKey((int)RemoteNotificationType.EnterTemperature));
 
-            TapSetting(settings, "Delete");
+            phone.Tap("Delete");
             phone.Answer("Delete");
             phone.Until(() => phone.Page is TermsandConditionsPage);
             Assert.Empty(phone.Db.Query<Driver>().ToList());
             Assert.Empty(phone.Db.Query<LoadStopGroup>().ToList());
-            Assert.DoesNotContain(((JobScheduler)AndroidApp.Context.GetSystemService(Context.JobSchedulerService)).AllPendingJobs, j => j.Id == 44);
+            Assert.DoesNotContain(Phone.Scheduler.AllPendingJobs, j => j.Id == 44);
         }
 
         [Fact]
@@ -192,7 +163,7 @@ namespace DriverAssistant.Tests
             phone.Output.Clear();
             foreach (var title in new[] { "Terms", "Privacy", "Web Portal" })
             {
-                Menu(title);
+                phone.Menu(title);
             }
             phone.Idle();
             Assert.Equal(new[] { "open https://company.example/terms-and-conditions/", "open https://company.example/privacy-policy-2/", "open " + phone.Server.Url + "/" }, phone.Output);

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Text.Json;
 using System.Threading.Tasks;
 using Android.App.Job;
 using Android.Gms.Auth.Api.Phone;
+using DriverAssistant.Contracts;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
 using DriverAssistant.DriverApi.Stub;
@@ -17,11 +17,15 @@ using DriverAssistant.Mobile.Models;
 using DriverAssistant.Mobile.Models.Messages;
 using DriverAssistant.Mobile.Pages;
 using DriverAssistant.Mobile.Pages.Login;
+using DriverAssistant.Mobile.Pages.Stops;
+using DriverAssistant.Mobile.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using AndroidApp = Android.App.Application;
+using Context = Android.Content.Context;
+using NotificationManager = Android.App.NotificationManager;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -104,8 +108,22 @@ namespace DriverAssistant.Tests
             Idle();
         }
 
+        /// <summary>
+        /// The element and all below it, a list's header and footer included.
+        /// </summary>
         public static IEnumerable<Element> Views(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Views));
+            new[] { element }.Concat(((IElementController)element).LogicalChildren
+                .Concat(element is ListView list ? new[] { list.HeaderElement, list.FooterElement }.Where(e => e != null) : Enumerable.Empty<Element>())
+                .SelectMany(Views));
+
+        public static NotificationManager Notifications => (NotificationManager)AndroidApp.Context.GetSystemService(Context.NotificationService);
+
+        public static JobScheduler Scheduler => (JobScheduler)AndroidApp.Context.GetSystemService(Context.JobSchedulerService);
+
+        /// <summary>
+        /// The driver as the server keeps him; read it under lock(Server.State).
+        /// </summary>
+        public AuthenticationDriverResponse OnServer(AuthenticationDriverResponse driver) => Server.State.Drivers.Single(d => d.DriverId == driver.DriverId);
 
         /// <summary>
         /// Waits for the dialog with this button and answers it.
@@ -202,5 +220,110 @@ namespace DriverAssistant.Tests
         }
 
         public T Stored<T>(Func<IEnumerable<T>, T> pick) where T : new() => pick(Db.Query<T>().ToList());
+    }
+
+    /// <summary>
+    /// What the driver does in the stop and offer tests: menu entries, list rows, cards' buttons and
+    /// pickers and the alerts they raise, each run on the UI thread as the tap would run it; and
+    /// the dispatcher's changes to the driver's loads on the server.
+    /// </summary>
+    internal static class Driving
+    {
+        public static void Run(this Phone phone, Action work)
+        {
+            phone.Ui(() => { work(); return 0; });
+            phone.Idle();
+        }
+
+        public static T Find<T>(this Phone phone) where T : Element
+        {
+            var page = phone.Page;
+            return phone.Ui(() => Phone.Views(page).OfType<T>().First());
+        }
+
+        public static T Model<T>(this Phone phone)
+        {
+            var page = phone.Page;
+            return phone.Ui(() => (T)page.BindingContext);
+        }
+
+        /// <summary>
+        /// The rows of the stop list on screen, day by day.
+        /// </summary>
+        public static List<LoadStopViewModel> Rows<T>(this Phone phone, Func<T, IEnumerable<LoadStopsSeperatorHeaderViewModel>> days)
+        {
+            var list = phone.Model<T>();
+            return phone.Ui(() => days(list).SelectMany(d => d).ToList());
+        }
+
+        public static void Menu(this Phone phone, string title) => phone.Run(() =>
+        {
+            var menu = ((RootPage)phone.App.MainPage).Flyout;
+            Phone.Views(menu).OfType<ListView>().Single().SelectedItem = ((MenuPageViewModel)menu.BindingContext).MasterPageItems.Single(i => i.Title == title);
+        });
+
+        /// <summary>
+        /// Taps the row of the list on screen.
+        /// </summary>
+        public static void Row(this Phone phone, object item)
+        {
+            var page = phone.Page;
+            phone.Run(() => Phone.Views(page).OfType<ListView>().Single().SelectedItem = item);
+        }
+
+        /// <summary>
+        /// Works on the views of the card (or page) of type T, then answers its alerts with OK.
+        /// </summary>
+        public static void In<T>(this Phone phone, Action<List<Element>> work, int alerts = 0) where T : Element
+        {
+            var page = phone.Page;
+            phone.Run(() => work(Phone.Views(Phone.Views(page).OfType<T>().First()).ToList()));
+            for (var i = 0; i < alerts; i++)
+            {
+                phone.Answer("OK");
+            }
+        }
+
+        public static void Press<T>(this Phone phone, string button, int alerts = 1) where T : Element =>
+            phone.In<T>(v => ((IButtonController)v.OfType<Button>().First(b => b.Text.StartsWith(button))).SendClicked(), alerts);
+
+        public static void TakeFirstOffer(this Phone phone)
+        {
+            phone.Menu("Pending Stops");
+            var offers = phone.Model<PendingStopsListViewModel>();
+            phone.Until(() => phone.Ui(() => offers.LoadStopGroup.Any()));
+            phone.Row(phone.Ui(() => offers.LoadStopGroup.First()));
+            phone.Tap("Accept");
+            phone.Until(() => phone.Page is PendingStopsGroupListPage);
+            phone.Menu("Active Stops");
+        }
+
+        /// <summary>
+        /// Opens the stop's details from the Active Stops list, once its cards are built: todo is
+        /// the number of its components to be done.
+        /// </summary>
+        public static AcceptLoadStopsViewModel OpenStop(this Phone phone, string destination, int todo)
+        {
+            LoadStopViewModel row = null;
+            phone.Until(() => phone.Page is ActiveStopsPage && (row = phone.Rows<ActiveStopsViewModel>(l => l.LoadStopGroup).FirstOrDefault(s => s.DestinationName == destination)) != null);
+            phone.Row(row);
+            phone.Until(() => phone.Page is ApprovedStopDetailsPage);
+            var stop = phone.Model<AcceptLoadStopsViewModel>();
+            phone.Until(() => phone.Ui(() => stop.IncompletedList.Count) == todo);
+            return stop;
+        }
+
+        /// <summary>
+        /// The dispatcher changes the driver's loads (in group id order); the groups count as updated.
+        /// </summary>
+        public static void Dispatch(this Phone phone, AuthenticationDriverResponse driver, Action<List<LoadStopGroupDriverResponse>> change)
+        {
+            lock (phone.Server.State)
+            {
+                var groups = phone.Server.State.LoadStopGroups.Where(g => g.DriverId == driver.DriverId).OrderBy(g => g.LoadStopGroupId).ToList();
+                change(groups);
+                groups.ForEach(g => g.UpdatedDateTime = DateTimeOffset.Now);
+            }
+        }
     }
 }
