@@ -8,6 +8,7 @@ using DriverAssistant.Contracts.Shared;
 using DriverAssistant.Contracts.Shared.Components;
 using DriverAssistant.Mobile.Droid.Helpers;
 using DriverAssistant.Mobile.Interfaces;
+using DriverAssistant.Mobile.LocalDB;
 using DriverAssistant.Mobile.Models;
 using DriverAssistant.Mobile.Models.Messages;
 using DriverAssistant.Mobile.ViewModels;
@@ -211,6 +212,33 @@ namespace DriverAssistant.Tests
             }
 
             Assert.Equal(Enumerable.Range(52, 50).Select(i => "line " + i), LogtoFileHelper.Read());
+        }
+
+        /// <summary>
+        /// The debug initializer seeds a fresh file through DriverContext; an instant written under
+        /// one name reads back under the other, also inside a SQL Where.
+        /// </summary>
+        [Fact]
+        public void DebugSeedReadsBackTypedAndInstantsKeepBothNames()
+        {
+            var home = Environment.GetEnvironmentVariable("HOME");
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("seeded-").FullName);
+            var db = new DriverContext(new OfflineDebugDBInitializer(), new FileDBConnectionString());
+            Environment.SetEnvironmentVariable("HOME", home);
+
+            var components = db.Query<BaseLoadStopComponent>().ToList().Where(c => c.LoadStopId == 1).ToList();
+            Assert.Equal(15, db.Query<BaseLoadStopComponent>().Where(c => c.LoadStopId == 1).Count());
+            Assert.Equal(15, components.Single(c => c.ComponentType == ComponentType.Temperature).GetComponent<TemperatureComponent>().IntervalMinutes);
+
+            var stop = db.Get<LoadStop>(1);
+            stop.CompletedDateTimeOffset = DateTimeOffset.Now;
+            db.Update(stop);
+            Assert.Equal(1, db.Query<LoadStop>().Where(e => e.CompletedDateTime != null).Count());
+            Assert.Equal(stop.CompletedDateTimeOffset.Value.UtcDateTime, db.Get<LoadStop>(1).CompletedDateTime);
+
+            db.Insert(new Temperature { Temp = 40, ServerReceivedDateTimeOffset = DateTimeOffset.Now });
+            db.Insert(new Temperature { Temp = 41 });
+            Assert.Equal(41, db.Query<Temperature>().Where(t => t.ServerReceivedDateTime == null).First().Temp);
         }
     }
 }
