@@ -145,5 +145,31 @@ namespace DriverAssistant.Tests
                 Assert.Equal(kept, phone.Server.State.Locations.Where(l => l.DriverId == driver.DriverId).Skip(sent).Select(l => l.Request.Latitude));
             }
         }
+
+        /// <summary>
+        /// Accepting an offer (groups 1 and 2 of the driver's copy have ids DriverId and DriverId + 1):
+        /// null while offline (kept for the next sync), true once the server
+        /// takes it, false when the server no longer has the load for this driver.
+        /// </summary>
+        [Fact]
+        public async Task AcceptingTellsOfflineTakenAndRefused()
+        {
+            var driver = phone.SignIn();
+            var accept = phone.Resolve<IAuthenticatedAcceptService>();
+            DeviceState.NetworkOn = false;
+            try
+            {
+                Assert.Null(await accept.TryToAccept(driver.DriverId));
+            }
+            finally
+            {
+                DeviceState.NetworkOn = true;
+            }
+            Assert.True(phone.Db.Get<LoadStopGroup>(driver.DriverId).Dirty);
+            Assert.True(await accept.TryToAccept(driver.DriverId));
+
+            phone.Dispatch(driver, groups => groups[1].DriverId = 0);
+            Assert.False(await accept.TryToAccept(driver.DriverId + 1));
+        }
     }
 }
