@@ -15,6 +15,12 @@ namespace DriverAssistant.Mobile.LocalDB
     /// </summary>
     public class DriverContext : IDriverContext
     {
+        private static readonly Type[] Tables =
+        {
+            typeof(Driver), typeof(Company), typeof(DriverMessage), typeof(DriverLocation),
+            typeof(LoadStopGroup), typeof(LoadStop), typeof(BaseLoadStopComponent), typeof(Temperature)
+        };
+
         private readonly SQLiteAsyncConnection asyncConnection;
         private readonly SQLiteConnectionWithLock connection;
 
@@ -26,26 +32,15 @@ namespace DriverAssistant.Mobile.LocalDB
 
         public static void CreateTables(SQLiteConnection conn)
         {
-            conn.CreateTable<Driver>();
-            conn.CreateTable<Company>();
-            conn.CreateTable<DriverMessage>();
-            conn.CreateTable<DriverLocation>();
-            conn.CreateTable<LoadStopGroup>();
-            conn.CreateTable<LoadStop>();
-            conn.CreateTable<BaseLoadStopComponent>();
-            conn.CreateTable<Temperature>();
+            conn.CreateTables(CreateFlags.None, Tables);
         }
 
         public static void DropTables(SQLiteConnection conn)
         {
-            conn.DropTable<Driver>();
-            conn.DropTable<Company>();
-            conn.DropTable<DriverMessage>();
-            conn.DropTable<DriverLocation>();
-            conn.DropTable<LoadStopGroup>();
-            conn.DropTable<LoadStop>();
-            conn.DropTable<BaseLoadStopComponent>();
-            conn.DropTable<Temperature>();
+            foreach (var table in Tables)
+            {
+                conn.DropTable(conn.GetMapping(table));
+            }
         }
 
         public Task<int> DeleteAsync(object item) => asyncConnection.DeleteAsync(item);
@@ -143,14 +138,10 @@ namespace DriverAssistant.Mobile.LocalDB
         {
             using (connection.Lock())
             {
-                connection.DeleteAll<Driver>();
-                connection.DeleteAll<Company>();
-                connection.DeleteAll<DriverMessage>();
-                connection.DeleteAll<DriverLocation>();
-                connection.DeleteAll<LoadStopGroup>();
-                connection.DeleteAll<LoadStop>();
-                connection.DeleteAll<BaseLoadStopComponent>();
-                connection.DeleteAll<Temperature>();
+                foreach (var table in Tables)
+                {
+                    connection.DeleteAll(connection.GetMapping(table));
+                }
             }
         }
     }

@@ -9,12 +9,10 @@ namespace DriverAssistant.Mobile.Models
     /// A task of a stop. The concrete contract component (its settings and the driver's result) is
     /// stored as JSON in ComponentJSON: Component and SetComponent serialise into it, GetComponent
     /// reads it back as the contract type the caller names. ClientCompletedDateTimeOffset is the
-    /// stored completion time; ClientCompletedDateTimeUtc reads and writes the same instant.
+    /// stored completion time; ClientCompletedDateTimeUtc reads the same instant.
     /// </summary>
     public class BaseLoadStopComponent
     {
-        private BaseComponent component;
-
         [PrimaryKey]
         public int LoadStopComponentId { get; set; }
 
@@ -41,27 +39,17 @@ namespace DriverAssistant.Mobile.Models
         public DateTimeOffset? ClientCompletedDateTimeOffset { get; set; }
 
         [Ignore]
-        public DateTime? ClientCompletedDateTimeUtc
-        {
-            get => ClientCompletedDateTimeOffset?.UtcDateTime;
-            set => ClientCompletedDateTimeOffset = value.HasValue ? new DateTimeOffset(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : (DateTimeOffset?)null;
-        }
+        public DateTime? ClientCompletedDateTimeUtc => ClientCompletedDateTimeOffset?.UtcDateTime;
 
         public bool Dirty { get; set; }
 
         /// <summary>
-        /// The component last given through this property or SetComponent; rows read from the
-        /// database carry only ComponentJSON, so read them with GetComponent.
+        /// Write-only: the component is kept only as ComponentJSON; read it with GetComponent.
         /// </summary>
         [Ignore]
         public BaseComponent Component
         {
-            get => component;
-            set
-            {
-                component = value;
-                ComponentJSON = JsonConvert.SerializeObject(value);
-            }
+            set => ComponentJSON = JsonConvert.SerializeObject(value);
         }
 
         public T GetComponent<T>() where T : BaseComponent

@@ -7,7 +7,7 @@ namespace DriverAssistant.Mobile.Services
 {
     /// <summary>
     /// Reads the device position through Xamarin.Essentials Geolocation. A missing fix, disabled
-    /// location or refused permission all give null; the user is never prompted here.
+    /// location or refused permission all give null.
     /// </summary>
     public class GeolocatorService : IGeolocator
     {

@@ -18,12 +18,10 @@ namespace DriverAssistant.Mobile.ViewModels
     public class CompanyMessageViewModel : IViewModel
     {
         private readonly IDriverContext driverContext;
-        private readonly INavigateService navigateService;
 
         public CompanyMessageViewModel(IDriverContext driverContext, INavigateService navigateService)
         {
             this.driverContext = driverContext;
-            this.navigateService = navigateService;
             RefreshCommand = new Command(async () =>
             {
                 await LoadMessageGroupList();

@@ -16,12 +16,6 @@ namespace DriverAssistant.Mobile.ViewModels
     /// </summary>
     public class MapInfoControlViewModel
     {
-        private readonly IDriverContext driverContext;
-        private readonly INavigateService navigateService;
-        private readonly GoogleMapService googleMapService;
-        private readonly IMapDirectionsService mapDirectionsService;
-        private readonly LoadStop loadStop;
-
         /// <summary>
         /// Span of the shown region around the stop, in degrees.
         /// </summary>
@@ -29,12 +23,7 @@ namespace DriverAssistant.Mobile.ViewModels
 
         public MapInfoControlViewModel(IDriverContext driverContext, INavigateService navigateService, GoogleMapService googleMapService, IMapDirectionsService mapDirectionsService, int loadstopid)
         {
-            this.driverContext = driverContext;
-            this.navigateService = navigateService;
-            this.googleMapService = googleMapService;
-            this.mapDirectionsService = mapDirectionsService;
-
-            loadStop = driverContext.Get<LoadStop>(loadstopid);
+            var loadStop = driverContext.Get<LoadStop>(loadstopid);
             var companyId = driverContext.Get<LoadStopGroup>(loadStop.LoadStopGroupId).CompanyId;
             // Companies come from their own download, so the name may not be there yet.
             var company = driverContext.Query<Company>().Where(a => a.CompanyId == companyId).FirstOrDefault();

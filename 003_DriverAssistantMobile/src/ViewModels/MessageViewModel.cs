@@ -19,13 +19,11 @@ namespace DriverAssistant.Mobile.ViewModels
     public class MessageViewModel : IViewModel
     {
         private readonly IDriverContext driverContext;
-        private readonly INavigateService navigateService;
         private readonly int companyId;
 
         public MessageViewModel(IDriverContext driverContext, INavigateService navigateService, int companyId)
         {
             this.driverContext = driverContext;
-            this.navigateService = navigateService;
             this.companyId = companyId;
             RefreshCommand = new Command(async () =>
             {

@@ -18,7 +18,6 @@ namespace DriverAssistant.Mobile.ViewModels
         {
             var first = stops.First();
             var last = stops.Last();
-            LoadStopGroupId = group.LoadStopGroupId;
             LoadStopId = first.LoadStopId;
             Description = group.Description;
             Stops = stops.Count == 1
@@ -38,8 +37,6 @@ namespace DriverAssistant.Mobile.ViewModels
             OfferAmountHasValue = group.OfferAmount.HasValue;
             Offer = $"${group.OfferAmount}";
         }
-
-        public int LoadStopGroupId { get; set; }
 
         /// <summary>
         /// The first stop; the offer page is opened for it.

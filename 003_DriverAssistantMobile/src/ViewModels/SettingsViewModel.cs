@@ -26,8 +26,6 @@ namespace DriverAssistant.Mobile.ViewModels
         private readonly IDriverContext driverContext;
         private readonly IAuthenticatedSyncService authenticateService;
         private readonly IBackGroundSync backGroundSync;
-        private readonly IGeolocationServerSync geolocationServerSync;
-        private readonly ILocalPushNotice localPushNotice;
         private readonly IPermissionService permissionService;
         private readonly IPingService pingService;
         private readonly IAppSettings appSettings;
@@ -53,8 +51,6 @@ namespace DriverAssistant.Mobile.ViewModels
             this.driverContext = driverContext;
             this.authenticateService = authenticate;
             this.backGroundSync = backGroundSync;
-            this.geolocationServerSync = geolocationServerSync;
-            this.localPushNotice = localPushNotice;
             this.permissionService = permissionService;
             this.pingService = pingService;
             this.appSettings = appSettings;

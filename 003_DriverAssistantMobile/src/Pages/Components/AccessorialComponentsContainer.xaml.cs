@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The accessorials card of a stop: the chosen accessorials, a picker to add one, and Save.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccessorialComponentsContainer : ContentView, IInitializeAsync
     {
@@ -24,7 +27,8 @@ namespace DriverAssistant.Mobile.Pages.Components
         public Task OnAppearingAsync() => Task.CompletedTask;
 
         /// <summary>
-        /// The view model has no add command, so the Add button hands it the picked name.
+        /// The view model's AddAccessorialCommand is never set, so the Add button hands it the
+        /// picked name.
         /// </summary>
         public void AddButton_Clicked(object sender, System.EventArgs e)
         {

@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The acknowledgement card of a stop: its text and an Acknowledge button until it is done.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AcknowledgementComponentsContainer : ContentView, IInitializeAsync
     {

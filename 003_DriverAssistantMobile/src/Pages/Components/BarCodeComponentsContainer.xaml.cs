@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The barcode card of a stop: the scanned value and a button that opens the scanner.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BarCodeComponentsContainer : ContentView, IInitializeAsync
     {

@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The yes/no card of a stop: the two answer buttons until one is chosen, then the answer.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConfirmationComponentsContainer : ContentView, IInitializeAsync
     {

@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The photo card of a stop: the taken picture and a button that opens the camera.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImageCaptureComponentsContainer : ContentView, IInitializeAsync
     {

@@ -5,6 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace DriverAssistant.Mobile.Pages.Components
 {
+    /// <summary>
+    /// The signature card of a stop: the saved signature and a button that opens the signature page.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignatureCaptureComponentsContainer : ContentView, IInitializeAsync
     {

@@ -15,7 +15,6 @@ namespace DriverAssistant.Mobile.ViewModels.Components
     /// </summary>
     public class BarCodeScanViewModel : BaseComponentViewModel
     {
-        private readonly INavigateService navigateService;
         private readonly IDriverContext driverContext;
         private int componentId;
         private string _Result;
@@ -30,7 +29,6 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
         public BarCodeScanViewModel(INavigateService navigateService, IDriverContext driverContext)
         {
-            this.navigateService = navigateService;
             this.driverContext = driverContext;
             ScanCommand = new Command(async () => await navigateService.PushAsync<CustomScanPage, int>(componentId));
         }

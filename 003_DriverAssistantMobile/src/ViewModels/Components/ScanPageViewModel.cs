@@ -16,7 +16,6 @@ namespace DriverAssistant.Mobile.ViewModels.Components
     /// </summary>
     public class ScanPageViewModel : BaseComponentViewModel
     {
-        private readonly IDeviceManagerService device;
         private readonly INavigateService navigateService;
         private readonly IDriverContext driverContext;
         private readonly IMessageService messageService;
@@ -41,7 +40,6 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
         public ScanPageViewModel(IDeviceManagerService device, INavigateService navigateService, IDriverContext driverContext, IMessageService message, IAuthenticatedSyncService authenticate, int componentId)
         {
-            this.device = device;
             this.navigateService = navigateService;
             this.driverContext = driverContext;
             this.messageService = message;
