@@ -9,7 +9,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using DriverAssistant.Contracts;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
@@ -27,14 +26,13 @@ using DriverMessageResponse = DriverAssistant.Contracts.DriverApi.DriverMessageR
 namespace DriverAssistant.DriverApi.Stub
 {
     /// <summary>
-    /// Something the server received from a driver, with the receive time; Id is the stop, group
-    /// or component the request names.
+    /// Something the server received from a driver; Id is the stop, group or component the
+    /// request names.
     /// </summary>
     public class Received<T>
     {
         public int DriverId { get; set; }
         public int Id { get; set; }
-        public DateTimeOffset ReceivedAt { get; set; }
         public T Request { get; set; }
     }
 
@@ -126,8 +124,6 @@ namespace DriverAssistant.DriverApi.Stub
             Console.WriteLine($"driver api stand-in on {app.Urls.First()}, seed {seedFile}: {state.Companies.Count} companies, {state.Drivers.Count} drivers, {state.LoadStopGroups.Count} load groups, {state.Messages.Count} messages");
             return new DriverApiServer(app, state);
         }
-
-        public Task StopAsync() => App.StopAsync();
 
         /// <summary>
         /// Reads the seed, turns "XInHours" into dates, writes each ComponentJSON object through its
@@ -340,7 +336,7 @@ namespace DriverAssistant.DriverApi.Stub
                 var stop = group.LoadStops.First(s => s.LoadStopId == request.Id);
                 stop.CompletedDateTime = request.Status == LoadStopStatus.Completed ? request.Timestamp : (DateTimeOffset?)null;
                 stop.UpdatedDateTime = group.UpdatedDateTime = state.Stamp();
-                state.StopStatusUpdates.Add(new Received<LoadStatusRequest> { DriverId = driver.DriverId, Id = request.Id, ReceivedAt = DateTimeOffset.Now, Request = request });
+                state.StopStatusUpdates.Add(new Received<LoadStatusRequest> { DriverId = driver.DriverId, Id = request.Id, Request = request });
                 Print($"driver {driver.DriverId} stop {stop.LoadStopId} of group {group.LoadStopGroupId}: {request.Status} ({(byte)request.Status}) at {request.Timestamp:o}");
                 return Results.Ok();
             }));
@@ -362,7 +358,7 @@ namespace DriverAssistant.DriverApi.Stub
                 }
 
                 group.UpdatedDateTime = state.Stamp();
-                state.GroupStatusUpdates.Add(new Received<LoadStatusRequest> { DriverId = driver.DriverId, Id = request.Id, ReceivedAt = DateTimeOffset.Now, Request = request });
+                state.GroupStatusUpdates.Add(new Received<LoadStatusRequest> { DriverId = driver.DriverId, Id = request.Id, Request = request });
                 Print($"driver {driver.DriverId} group {group.LoadStopGroupId}: {(byte)from} -> {(byte)request.Status} ({request.Status}){(allowed ? "" : " refused, stays " + (byte)from)}");
                 return Results.Ok();
             }));
@@ -395,21 +391,21 @@ namespace DriverAssistant.DriverApi.Stub
                 component.ClientCompletedDateTime = request.CompletedDateTime;
                 component.ServerReceivedDateTime = DateTimeOffset.Now;
                 stop.UpdatedDateTime = group.UpdatedDateTime = state.Stamp();
-                state.ComponentUpdates.Add(new Received<ImageCaptureComponentUpdateRequest> { DriverId = driver.DriverId, Id = id, ReceivedAt = DateTimeOffset.Now, Request = request });
+                state.ComponentUpdates.Add(new Received<ImageCaptureComponentUpdateRequest> { DriverId = driver.DriverId, Id = id, Request = request });
                 Print($"driver {driver.DriverId} component {id} ({component.ComponentType}) of stop {stop.LoadStopId} completed {request.CompletedDateTime:o}: {result}");
                 return Results.Ok();
             }));
 
             app.MapPost("api/LocationUpdate", (HttpContext context, [FromBody] List<LocationUpdateRequest> request) => Authorized(state, context, driver =>
             {
-                state.Locations.AddRange(request.Select(l => new Received<LocationUpdateRequest> { DriverId = driver.DriverId, ReceivedAt = DateTimeOffset.Now, Request = l }));
+                state.Locations.AddRange(request.Select(l => new Received<LocationUpdateRequest> { DriverId = driver.DriverId, Request = l }));
                 Print($"driver {driver.DriverId} locations: " + string.Join(", ", request.Select(l => $"{l.Latitude},{l.Longitude} at {l.UpdateTimestamp:o}")));
                 return Results.Ok();
             }));
 
             app.MapPost("api/TemperatureUpdate", (HttpContext context, [FromBody] List<TemperatureComponentUpdate> request) => Authorized(state, context, driver =>
             {
-                state.Temperatures.AddRange(request.Select(t => new Received<TemperatureComponentUpdate> { DriverId = driver.DriverId, ReceivedAt = DateTimeOffset.Now, Request = t }));
+                state.Temperatures.AddRange(request.Select(t => new Received<TemperatureComponentUpdate> { DriverId = driver.DriverId, Request = t }));
                 Print($"driver {driver.DriverId} temperatures: " + string.Join(", ", request.Select(t => $"{t.Temperature} at {t.CompletedDateTime:o}")));
                 return Results.Ok();
             }));

@@ -82,13 +82,6 @@ namespace SignaturePad.Forms
             }
         }
 
-        /// <summary>Wipes the pad (the clear text tapped).</summary>
-        public void Clear()
-        {
-            strokes.Clear();
-            OnPropertyChanged(nameof(IsBlank));
-        }
-
         /// <summary>
         /// Renders the strokes to an image: the pad's size (WidthRequest x HeightRequest, or the
         /// strokes' extent where none is set), or cut to the strokes when ShouldCrop; null when blank.

@@ -20,9 +20,6 @@ namespace Xamarin.Essentials
         /// <summary>Permission types (e.g. typeof(Permissions.LocationAlways)) granted so far.</summary>
         public static HashSet<Type> GrantedPermissions { get; } = new HashSet<Type>();
 
-        /// <summary>Whether the user grants a permission when the app requests it.</summary>
-        public static bool GrantOnRequest { get; set; } = true;
-
         /// <summary>The image file the camera captures next; null means the user cancels the camera.</summary>
         public static string NextPhoto { get; set; }
 

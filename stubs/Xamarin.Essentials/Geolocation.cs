@@ -6,26 +6,19 @@ using System.Threading.Tasks;
 namespace Xamarin.Essentials
 {
     /// <summary>
-    /// A position on earth and when it was taken.
+    /// A position on earth.
     /// </summary>
     public class Location
     {
-        public Location()
-        {
-        }
-
         public Location(double latitude, double longitude)
         {
             this.Latitude = latitude;
             this.Longitude = longitude;
-            this.Timestamp = DateTimeOffset.UtcNow;
         }
 
-        public double Latitude { get; set; }
+        public double Latitude { get; }
 
-        public double Longitude { get; set; }
-
-        public DateTimeOffset Timestamp { get; set; }
+        public double Longitude { get; }
     }
 
     /// <summary>
@@ -33,12 +26,7 @@ namespace Xamarin.Essentials
     /// </summary>
     public enum GeolocationAccuracy
     {
-        Default,
-        Lowest,
-        Low,
-        Medium,
-        High,
-        Best
+        Default
     }
 
     /// <summary>
@@ -46,15 +34,6 @@ namespace Xamarin.Essentials
     /// </summary>
     public class GeolocationRequest
     {
-        public GeolocationRequest()
-        {
-        }
-
-        public GeolocationRequest(GeolocationAccuracy accuracy)
-        {
-            this.DesiredAccuracy = accuracy;
-        }
-
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
             this.DesiredAccuracy = accuracy;
@@ -67,21 +46,13 @@ namespace Xamarin.Essentials
     }
 
     /// <summary>
-    /// The device's position: null while DeviceState.Location is null (no fix).
+    /// The device's position: DeviceState.Location, null while the device has no fix.
     /// </summary>
     public static class Geolocation
     {
-        /// <summary>The last fix as it was taken.</summary>
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(DeviceState.Location);
 
-        public static Task<Location> GetLocationAsync() => GetLocationAsync(new GeolocationRequest());
-
-        /// <summary>A fresh fix of the current position, stamped now.</summary>
-        public static Task<Location> GetLocationAsync(GeolocationRequest request)
-        {
-            Location current = DeviceState.Location;
-            return Task.FromResult(current == null ? null : new Location(current.Latitude, current.Longitude));
-        }
+        public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(DeviceState.Location);
     }
 
     /// <summary>
@@ -89,10 +60,7 @@ namespace Xamarin.Essentials
     /// </summary>
     public enum NetworkAccess
     {
-        Unknown,
         None,
-        Local,
-        ConstrainedInternet,
         Internet
     }
 

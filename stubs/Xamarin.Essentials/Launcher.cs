@@ -11,8 +11,6 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class Launcher
     {
-        public static Task OpenAsync(string uri) => OpenAsync(new Uri(uri));
-
         public static Task OpenAsync(Uri uri)
         {
             DeviceState.Output("open " + uri.AbsoluteUri);
@@ -37,7 +35,6 @@ namespace Xamarin.Essentials
     public enum NavigationMode
     {
         None,
-        Default,
         Driving
     }
 

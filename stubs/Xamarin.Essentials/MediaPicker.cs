@@ -18,7 +18,7 @@ namespace Xamarin.Essentials
 
         public string FullPath { get; }
 
-        public string FileName { get; set; }
+        public string FileName { get; }
 
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
     }

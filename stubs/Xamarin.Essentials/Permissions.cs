@@ -10,14 +10,13 @@ namespace Xamarin.Essentials
     /// </summary>
     public enum PermissionStatus
     {
-        Unknown,
         Denied,
         Granted
     }
 
     /// <summary>
     /// Checks and requests device permissions; DeviceState.GrantedPermissions holds the granted
-    /// ones and DeviceState.GrantOnRequest decides what a request gets.
+    /// ones, and the user grants what the app requests.
     /// </summary>
     public static class Permissions
     {
@@ -47,10 +46,7 @@ namespace Xamarin.Essentials
             {
                 lock (DeviceState.GrantedPermissions)
                 {
-                    if (DeviceState.GrantOnRequest)
-                    {
-                        DeviceState.GrantedPermissions.Add(GetType());
-                    }
+                    DeviceState.GrantedPermissions.Add(GetType());
                 }
                 return CheckStatusAsync();
             }
@@ -108,8 +104,6 @@ namespace Xamarin.Essentials
         public override bool Equals(object obj) => obj is DevicePlatform other && Equals(other);
 
         public override int GetHashCode() => name?.GetHashCode() ?? 0;
-
-        public override string ToString() => name ?? string.Empty;
 
         public static bool operator ==(DevicePlatform left, DevicePlatform right) => left.Equals(right);
 

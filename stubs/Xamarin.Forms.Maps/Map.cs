@@ -9,20 +9,7 @@ namespace Xamarin.Forms.Maps
     /// </summary>
     public enum MapType
     {
-        Street,
-        Satellite,
-        Hybrid
-    }
-
-    /// <summary>
-    /// What a pin marks.
-    /// </summary>
-    public enum PinType
-    {
-        Generic,
-        Place,
-        SavedPin,
-        SearchResult
+        Street
     }
 
     /// <summary>
@@ -70,8 +57,6 @@ namespace Xamarin.Forms.Maps
         public string Address { get; set; }
 
         public Position Position { get; set; }
-
-        public PinType Type { get; set; }
     }
 
     /// <summary>

@@ -9,28 +9,25 @@ using ZXing;
 namespace ZXing.Net.Mobile.Forms
 {
     /// <summary>
-    /// A barcode camera view: while scanning and analyzing, a barcode it sees becomes Result and is
-    /// passed to ScanResultCommand.
+    /// A barcode camera view: while scanning and analyzing, a barcode it sees is passed to
+    /// ScanResultCommand.
     /// </summary>
     public class ZXingScannerView : View
     {
         public static readonly BindableProperty IsScanningProperty = BindableProperty.Create(nameof(IsScanning), typeof(bool), typeof(ZXingScannerView), false);
         public static readonly BindableProperty IsAnalyzingProperty = BindableProperty.Create(nameof(IsAnalyzing), typeof(bool), typeof(ZXingScannerView), true);
-        public static readonly BindableProperty ResultProperty = BindableProperty.Create(nameof(Result), typeof(Result), typeof(ZXingScannerView), null);
         public static readonly BindableProperty ScanResultCommandProperty = BindableProperty.Create(nameof(ScanResultCommand), typeof(ICommand), typeof(ZXingScannerView), null);
 
         public bool IsScanning { get => (bool)GetValue(IsScanningProperty); set => SetValue(IsScanningProperty, value); }
 
         public bool IsAnalyzing { get => (bool)GetValue(IsAnalyzingProperty); set => SetValue(IsAnalyzingProperty, value); }
 
-        public Result Result { get => (Result)GetValue(ResultProperty); set => SetValue(ResultProperty, value); }
-
         public ICommand ScanResultCommand { get => (ICommand)GetValue(ScanResultCommandProperty); set => SetValue(ScanResultCommandProperty, value); }
 
         /// <summary>
-        /// The camera sees the image in the file. While scanning and analyzing, a barcode found in it
-        /// is set as Result and ScanResultCommand executes with it. Returns that result, or null when
-        /// the view is not looking or no barcode is found.
+        /// The camera sees the image in the file. While scanning and analyzing, ScanResultCommand
+        /// executes with a barcode found in it. Returns that result, or null when the view is not
+        /// looking or no barcode is found.
         /// </summary>
         public Result Scan(string imageFile)
         {
@@ -45,13 +42,9 @@ namespace ZXing.Net.Mobile.Forms
                 var source = new RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, RGBLuminanceSource.BitmapFormat.BGRA32);
                 result = new BarcodeReaderGeneric { Options = { TryHarder = true } }.Decode(source);
             }
-            if (result != null)
+            if (result != null && ScanResultCommand?.CanExecute(result) == true)
             {
-                Result = result;
-                if (ScanResultCommand?.CanExecute(result) == true)
-                {
-                    ScanResultCommand.Execute(result);
-                }
+                ScanResultCommand.Execute(result);
             }
             return result;
         }

@@ -9,22 +9,20 @@ using Xamarin.Forms.Internals;
 namespace Xamarin.Forms.Platform.Android
 {
     /// <summary>
-    /// An open alert or action sheet: its page, title, message and buttons in screen order.
+    /// An open alert or action sheet: its title, message and buttons in screen order.
     /// </summary>
     public class Dialog
     {
         private readonly Action<string> answer;
 
-        internal Dialog(Page page, string title, string message, IEnumerable<string> buttons, Action<string> answer)
+        internal Dialog(string title, string message, IEnumerable<string> buttons, Action<string> answer)
         {
-            this.Page = page;
             this.Title = title;
             this.Message = message;
             this.Buttons = buttons.Where(b => b != null).ToList();
             this.answer = answer;
         }
 
-        public Page Page { get; }
         public string Title { get; }
         public string Message { get; }
         public IReadOnlyList<string> Buttons { get; }
@@ -48,9 +46,6 @@ namespace Xamarin.Forms.Platform.Android
         private static readonly object sync = new object();
         private static readonly List<Dialog> open = new List<Dialog>();
         private static readonly object subscriber = new object();
-        private static bool subscribed;
-
-        public static event Action<Dialog> Opened;
 
         public static IReadOnlyList<Dialog> Open
         {
@@ -59,13 +54,11 @@ namespace Xamarin.Forms.Platform.Android
 
         internal static void Subscribe()
         {
-            if (subscribed) return;
-            subscribed = true;
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, alert) =>
-                Add(new Dialog(page, alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel },
+                Add(new Dialog(alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel },
                     button => alert.SetResult(alert.Accept != null && button == alert.Accept))));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, sheet) =>
-                Add(new Dialog(page, sheet.Title, null, new[] { sheet.Destruction }.Concat(sheet.Buttons).Concat(new[] { sheet.Cancel }),
+                Add(new Dialog(sheet.Title, null, new[] { sheet.Destruction }.Concat(sheet.Buttons).Concat(new[] { sheet.Cancel }),
                     button => sheet.SetResult(button))));
         }
 
@@ -77,7 +70,6 @@ namespace Xamarin.Forms.Platform.Android
         private static void Add(Dialog dialog)
         {
             lock (sync) open.Add(dialog);
-            Opened?.Invoke(dialog);
         }
     }
 }

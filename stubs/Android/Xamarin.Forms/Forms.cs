@@ -16,12 +16,12 @@ namespace Xamarin.Forms
     /// </summary>
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
+        private static bool initialized;
 
         public static void Init(Context activity, Bundle bundle)
         {
-            if (IsInitialized) return;
-            IsInitialized = true;
+            if (initialized) return;
+            initialized = true;
             Device.PlatformServices = new AndroidPlatformServices();
             Device.Info = new AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -40,7 +40,6 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
         private Application application;
-        private bool started;
 
         protected void LoadApplication(Application application)
         {
@@ -52,9 +51,7 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnStart()
         {
             base.OnStart();
-            if (started) return;
-            started = true;
-            application?.SendStart();
+            application.SendStart();
         }
     }
 

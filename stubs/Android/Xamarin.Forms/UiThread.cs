@@ -10,8 +10,7 @@ namespace Xamarin.Forms.Platform.Android
 {
     /// <summary>
     /// The one UI thread. It starts on first use and runs for the life of the process. An
-    /// exception that escapes work on it is printed and raised as UnhandledException (on a phone
-    /// it would end the app).
+    /// exception that escapes work on it is printed (on a phone it would end the app).
     /// </summary>
     public static class UiThread
     {
@@ -20,8 +19,6 @@ namespace Xamarin.Forms.Platform.Android
         private static int pending;
         private static DateTime lastWork = DateTime.UtcNow;
         private static readonly Thread thread = Start();
-
-        public static event Action<Exception> UnhandledException;
 
         /// <summary>
         /// Runs after each piece of work, on the UI thread (the renderer's pass).
@@ -54,11 +51,6 @@ namespace Xamarin.Forms.Platform.Android
             return Queue(() => Task.FromResult(work()));
         }
 
-        public static Task<T> InvokeAsync<T>(Func<Task<T>> work)
-        {
-            return Queue(work);
-        }
-
         private static Task<T> Queue<T>(Func<Task<T>> work)
         {
             var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -79,11 +71,6 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>
         /// Runs the work on the UI thread and waits for it; call it from another thread.
         /// </summary>
-        public static void Invoke(Func<Task> work)
-        {
-            InvokeAsync(work).GetAwaiter().GetResult();
-        }
-
         public static void Invoke(Action work)
         {
             InvokeAsync(work).GetAwaiter().GetResult();
@@ -112,11 +99,6 @@ namespace Xamarin.Forms.Platform.Android
                     Monitor.Wait(idle, wait < deadline - now ? wait : deadline - now);
                 }
             }
-        }
-
-        public static bool WaitIdle()
-        {
-            return WaitIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(30));
         }
 
         private static Thread Start()
@@ -151,7 +133,6 @@ namespace Xamarin.Forms.Platform.Android
             catch (Exception e)
             {
                 Console.Error.WriteLine("Unhandled exception on the UI thread: " + e);
-                UnhandledException?.Invoke(e);
             }
         }
 

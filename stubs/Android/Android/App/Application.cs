@@ -23,7 +23,7 @@ namespace Android.App
 
     /// <summary>
     /// A screen of the app. Started through Context.StartActivity: a new instance gets
-    /// OnCreate, OnStart and OnResume; a single-top activity already on top gets OnNewIntent.
+    /// OnCreate and OnStart; a single-top activity already on top gets OnNewIntent.
     /// </summary>
     public class Activity : Context
     {
@@ -36,10 +36,6 @@ namespace Android.App
         }
 
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnResume()
         {
         }
 
@@ -65,7 +61,6 @@ namespace Android.App
             running.Add(activity);
             activity.OnCreate(null);
             activity.OnStart();
-            activity.OnResume();
         }
     }
 }

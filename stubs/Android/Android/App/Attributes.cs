@@ -54,6 +54,5 @@ namespace Android.Content
     public sealed class BroadcastReceiverAttribute : Attribute
     {
         public bool Enabled { get; set; }
-        public bool Exported { get; set; }
     }
 }

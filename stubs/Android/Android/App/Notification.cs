@@ -10,7 +10,6 @@ namespace Android.App
 {
     public enum NotificationImportance
     {
-        Default = 3,
         High = 4
     }
 

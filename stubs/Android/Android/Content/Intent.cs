@@ -11,11 +11,8 @@ namespace Android.Content
     {
         public ComponentName(Context pkg, Java.Lang.Class cls)
         {
-            this.PackageName = pkg.PackageName;
             this.Class = cls;
         }
-
-        public string PackageName { get; }
 
         /// <summary>
         /// The C# type behind the component (stand-in).
@@ -66,12 +63,6 @@ namespace Android.Content
         public Intent PutExtra(string name, IParcelable value)
         {
             (extras ??= new Bundle()).PutParcelable(name, value);
-            return this;
-        }
-
-        public Intent PutExtras(Bundle bundle)
-        {
-            (extras ??= new Bundle()).PutAll(bundle);
             return this;
         }
 

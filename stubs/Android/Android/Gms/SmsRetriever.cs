@@ -50,28 +50,19 @@ namespace Android.Gms.Tasks
     }
 
     /// <summary>
-    /// A finished Play services call; listeners hear its outcome on the UI thread.
+    /// A finished Play services call. It succeeded (the stand-in phone always has Play services):
+    /// success listeners hear it on the UI thread, failure listeners never do.
     /// </summary>
     public class Task : Java.Lang.Object
     {
-        private readonly Java.Lang.Object result;
-        private readonly Java.Lang.Exception exception;
-
-        internal Task(Java.Lang.Object result, Java.Lang.Exception exception)
-        {
-            this.result = result;
-            this.exception = exception;
-        }
-
         public Task AddOnSuccessListener(IOnSuccessListener listener)
         {
-            if (exception == null) UiThread.Post(() => listener.OnSuccess(result));
+            UiThread.Post(() => listener.OnSuccess(null));
             return this;
         }
 
         public Task AddOnFailureListener(IOnFailureListener listener)
         {
-            if (exception != null) UiThread.Post(() => listener.OnFailure(exception));
             return this;
         }
     }
@@ -87,7 +78,7 @@ namespace Android.Gms.Auth.Api.Phone
         public Tasks.Task StartSmsRetriever()
         {
             SmsRetriever.StartWaiting();
-            return new Tasks.Task(null, null);
+            return new Tasks.Task();
         }
     }
 
@@ -103,7 +94,7 @@ namespace Android.Gms.Auth.Api.Phone
         /// <summary>
         /// How long a started retriever waits for its SMS.
         /// </summary>
-        public static readonly TimeSpan WaitTime = TimeSpan.FromMinutes(5);
+        private static readonly TimeSpan WaitTime = TimeSpan.FromMinutes(5);
 
         private static readonly object sync = new object();
         private static Timer timeout;

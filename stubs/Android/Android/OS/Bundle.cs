@@ -42,13 +42,5 @@ namespace Android.OS
         {
             values[key] = (Java.Lang.Object)value;
         }
-
-        public void PutAll(Bundle bundle)
-        {
-            foreach (var pair in bundle.values)
-            {
-                values[pair.Key] = pair.Value;
-            }
-        }
     }
 }

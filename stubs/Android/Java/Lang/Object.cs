@@ -44,11 +44,6 @@ namespace Java.Lang
         }
 
         public int IntValue { get; }
-
-        public override string ToString()
-        {
-            return IntValue.ToString();
-        }
     }
 
     /// <summary>
@@ -56,9 +51,6 @@ namespace Java.Lang
     /// </summary>
     public class Exception : System.Exception
     {
-        public Exception(string message) : base(message)
-        {
-        }
     }
 
     /// <summary>

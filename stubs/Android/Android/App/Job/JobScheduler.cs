@@ -66,14 +66,7 @@ namespace Android.App.Job
     /// </summary>
     public class JobParameters : Java.Lang.Object
     {
-        internal JobParameters(int jobId)
-        {
-            this.JobId = jobId;
-        }
-
-        public int JobId { get; }
-
-        internal TaskCompletionSource<bool> Finished { get; } = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        internal TaskCompletionSource Finished { get; } = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
     }
 
     /// <summary>
@@ -88,7 +81,7 @@ namespace Android.App.Job
 
         public void JobFinished(JobParameters @params, bool wantsReschedule)
         {
-            @params.Finished.TrySetResult(wantsReschedule);
+            @params.Finished.TrySetResult();
         }
     }
 
@@ -97,13 +90,12 @@ namespace Android.App.Job
     /// </summary>
     public class JobScheduler : Java.Lang.Object
     {
-        public const int ResultFailure = 0;
         public const int ResultSuccess = 1;
 
         /// <summary>
         /// Android stops a job that runs longer than 10 minutes.
         /// </summary>
-        public static TimeSpan ExecutionLimit { get; set; } = TimeSpan.FromMinutes(10);
+        private static readonly TimeSpan ExecutionLimit = TimeSpan.FromMinutes(10);
 
         private readonly object sync = new object();
         private readonly Dictionary<int, JobInfo> jobs = new Dictionary<int, JobInfo>();
@@ -134,8 +126,7 @@ namespace Android.App.Job
 
         /// <summary>
         /// The phone runs every scheduled job now (stand-in); the task ends when each has finished
-        /// or been stopped at the execution limit. A one-off job leaves the schedule once it
-        /// finished without asking to be rescheduled.
+        /// or been stopped at the execution limit.
         /// </summary>
         public static Task RunPendingJobs()
         {
@@ -146,12 +137,12 @@ namespace Android.App.Job
         private async Task Run(JobInfo job)
         {
             var service = (JobService)Activator.CreateInstance(job.Service.Class.Type);
-            var parameters = new JobParameters(job.Id);
+            var parameters = new JobParameters();
             await UiThread.InvokeAsync(() =>
             {
                 if (!service.OnStartJob(parameters))
                 {
-                    parameters.Finished.TrySetResult(false);
+                    parameters.Finished.TrySetResult();
                 }
             });
 
@@ -161,15 +152,6 @@ namespace Android.App.Job
             if (!finishedInTime)
             {
                 await UiThread.InvokeAsync(() => service.OnStopJob(parameters));
-                return;
-            }
-
-            if (!job.IsPeriodic && !parameters.Finished.Task.Result)
-            {
-                lock (sync)
-                {
-                    if (jobs.TryGetValue(job.Id, out var scheduled) && scheduled == job) jobs.Remove(job.Id);
-                }
             }
         }
     }

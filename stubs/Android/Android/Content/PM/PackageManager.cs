@@ -37,12 +37,10 @@ namespace Android.Content.PM
     }
 
     /// <summary>
-    /// The installed package: its name and the certificates it is signed with.
+    /// The installed package: the certificates it is signed with.
     /// </summary>
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
-
         public IList<Signature> Signatures { get; set; }
     }
 
@@ -66,7 +64,6 @@ namespace Android.Content.PM
         {
             return new PackageInfo
             {
-                PackageName = packageName,
                 Signatures = (flags & PackageInfoFlags.Signatures) != 0 ? new List<Signature> { new Signature(DevelopmentCertificate) } : null
             };
         }
