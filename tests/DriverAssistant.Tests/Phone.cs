@@ -241,10 +241,18 @@ namespace DriverAssistant.Tests
             return phone.Ui(() => Phone.Views(page).OfType<T>().First());
         }
 
+        /// <summary>
+        /// The view model of the page on screen, once the page of that view model shows.
+        /// </summary>
         public static T Model<T>(this Phone phone)
         {
-            var page = phone.Page;
-            return phone.Ui(() => (T)page.BindingContext);
+            var model = default(T);
+            phone.Until(() =>
+            {
+                var page = phone.Page;
+                return phone.Ui(() => page.BindingContext) is T shown && (model = shown) != null;
+            });
+            return model;
         }
 
         /// <summary>

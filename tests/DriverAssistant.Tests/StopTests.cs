@@ -102,7 +102,7 @@ namespace DriverAssistant.Tests
             phone.Until(() => phone.Page is ApprovedStopDetailsPage);
 
             Assert.Contains("dial 5550100187", phone.Output.Skip(shown));
-            Assert.True(phone.Ui(() => stop.showCompleteButton && !stop.showSkipButton));
+            phone.Until(() => phone.Ui(() => stop.showCompleteButton && !stop.showSkipButton));
             var expected = new Dictionary<int, string>
             {
                 [1] = "T14:30:00", [2] = "\"Result\":true", [3] = "\"Result\":[\"One\"]", [5] = "\"Result\":true",
