@@ -51,6 +51,7 @@ namespace DriverAssistant.Tests
             UiThread.Invoke(() => Phone.Views(entry).OfType<Picker>().Single().SelectedItem = 38);
             phone.Tap("Save");
             phone.Until(() => phone.Page is ActiveStopsPage);
+            phone.Sync();
             phone.Until(() => { lock (phone.Server.State) return phone.Server.State.Temperatures.Any(t => t.DriverId == driver.DriverId); });
             phone.Until(() => phone.Db.Query<Temperature>().ToList().All(t => t.ServerReceivedDateTime != null));
 
@@ -104,6 +105,7 @@ namespace DriverAssistant.Tests
             phone.Tap("Save");
             phone.Answer("OK");
 
+            phone.Sync();
             phone.Until(() =>
             {
                 lock (phone.Server.State) return (phone.OnServer(driver).DriversLicenseState, phone.OnServer(driver).DriversLicenseNumber, phone.OnServer(driver).DOTNumber) == ("TX", "T7654321", "2718281");
@@ -125,6 +127,8 @@ namespace DriverAssistant.Tests
             await phone.Ui(async () => await phone.Resolve<INavigateService>().PopAsync());
             phone.Until(() => phone.Page == settings);
 
+            // No pass is under way when the driver taps Sync Now, so the tap runs one.
+            phone.Sync();
             lock (phone.Server.State)
             {
                 phone.Server.State.Messages.Add(new Contracts.DriverApi.DriverMessageResponse { MessageId = driver.DriverId + 500, DriverId = driver.DriverId, CompanyId = 1, Message = "Dock 4 is free.", CreatedDateTime = DateTimeOffset.Now });

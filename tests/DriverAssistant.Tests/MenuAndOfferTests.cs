@@ -71,6 +71,9 @@ namespace DriverAssistant.Tests
                 phone.Tap(answer);
             }
 
+            // The rejection goes up with the next pass.
+            phone.Until(() => phone.Page is PendingStopsGroupListPage);
+            phone.Sync();
             phone.Until(() => Groups(n, g => g.LoadStopGroupStatus).SequenceEqual(new[] { LoadStopStatus.Accepted, LoadStopStatus.Rejected }));
             lock (phone.Server.State)
             {

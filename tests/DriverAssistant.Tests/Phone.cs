@@ -10,6 +10,7 @@ using DriverAssistant.Contracts;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
 using DriverAssistant.DriverApi.Stub;
+using DriverAssistant.Mobile.BackgroundSync;
 using DriverAssistant.Mobile.Droid.Helpers;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.LocalDB;
@@ -151,7 +152,18 @@ namespace DriverAssistant.Tests
             Idle();
         }
 
-        public void Sync() => Ui(() => Resolve<IAuthenticatedSyncService>().TryToSyncAsync()).Wait();
+        /// <summary>
+        /// Runs a sync pass of its own and waits for it. While a pass runs (one the app started
+        /// itself), RunOnce skips and hands back the finished Task.CompletedTask, so it asks again
+        /// until a pass that started after this call has run.
+        /// </summary>
+        public void Sync()
+        {
+            var sync = Resolve<ISyncService>();
+            Task pass = null;
+            Until(() => (pass = Ui<Task>(sync.RunOnce)) != Task.CompletedTask);
+            pass.Wait();
+        }
 
         public Task RunJobs() => JobScheduler.RunPendingJobs();
 

@@ -46,6 +46,8 @@ namespace DriverAssistant.Tests
             List<LoadStopViewModel> Rows() => phone.Rows<ActiveStopsViewModel>(l => l.LoadStopGroup);
             Assert.Equal(new[] { "Best Buy", "In N Out Burger" }, Rows().Select(r => r.DestinationName));
 
+            // No pass is under way when the driver pulls to refresh, so the pull runs one.
+            phone.Sync();
             phone.Dispatch(driver, g => g[0].LoadStops.Last().DestinationName = "In N Out Burger #2");
             phone.Run(() => list.RefreshCommand.Execute(null));
             phone.Until(() => !phone.Ui(() => list.IsRefreshing) && Rows().Any(r => r.DestinationName == "In N Out Burger #2"));
@@ -139,13 +141,17 @@ namespace DriverAssistant.Tests
             Assert.Equal((true, false, false), Buttons());
             phone.Tap("Skip with incompleted items");
             phone.Tap("Complete Stop");
-            phone.Until(() => phone.Page is ActiveStopsPage && Server(s => s.StopStatusUpdates.Any(u => u.Id == n + 1)));
+            phone.Until(() => phone.Page is ActiveStopsPage);
+            phone.Sync();
+            Assert.True(Server(s => s.StopStatusUpdates.Any(u => u.Id == n + 1)));
             Assert.Equal(LoadStopStatus.Accepted, Server(s => s.LoadStopGroups.Single(g => g.LoadStopGroupId == n + 1).LoadStopGroupStatus));
 
             stop = phone.OpenStop("In N Out Burger", 0);
             Assert.Equal((false, true, false), Buttons());
             phone.Tap("Complete Stop");
-            phone.Until(() => Server(s => s.LoadStopGroups.Single(g => g.LoadStopGroupId == n + 1).LoadStopGroupStatus) == LoadStopStatus.Completed);
+            phone.Until(() => phone.Page is ActiveStopsPage);
+            phone.Sync();
+            Assert.Equal(LoadStopStatus.Completed, Server(s => s.LoadStopGroups.Single(g => g.LoadStopGroupId == n + 1).LoadStopGroupStatus));
             Assert.Equal(new[] { (n + 1, LoadStopStatus.Completed), (n + 2, LoadStopStatus.Completed) },
                 Server(s => s.StopStatusUpdates.Where(u => u.Id > n && u.Id <= n + 4).Select(u => (u.Id, u.Request.Status)).ToArray()));
             phone.Until(() => phone.Page is ActiveStopsPage && phone.Rows<ActiveStopsViewModel>(l => l.LoadStopGroup).Count == 0);
