@@ -16,8 +16,7 @@ using Android.App.Job;
 using Android.Content;
 using Android.Gms.Auth.Api.Phone;
 using DriverAssistant.Contracts.Shared;
-using DriverAssistant.Mobile.Droid.Helpers;
-using DriverAssistant.Mobile.Interfaces;
+using Firebase.Messaging;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -114,11 +113,9 @@ namespace DriverAssistant.Phone
                     break;
                 case "notify":
                     var type = int.Parse(rest, CultureInfo.InvariantCulture);
+                    var data = new Dictionary<string, string> { [Mobile.Droid.MainActivity.NotificationTypeExtra] = type.ToString(CultureInfo.InvariantCulture) };
+                    FirebaseMessagingService.ReceiveMessage(new RemoteMessage(data, "Driver Assistant", ((RemoteNotificationType)type).ToString()));
                     var manager = (NotificationManager)context.GetSystemService(Context.NotificationService);
-                    if (!manager.ActiveNotifications.ContainsKey(type))
-                    {
-                        DIContainer.Container.Resolve<ILocalPushNotice>().PushNotice((RemoteNotificationType)type, "Driver Assistant", ((RemoteNotificationType)type).ToString());
-                    }
                     if (!manager.Tap(type)) throw new InvalidOperationException($"no notification {type} in the shade");
                     break;
                 case "job":

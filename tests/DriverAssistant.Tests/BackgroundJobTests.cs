@@ -9,6 +9,7 @@ using DriverAssistant.Mobile.Models;
 using DriverAssistant.Mobile.Models.Messages;
 using DriverAssistant.Mobile.Pages.Controls;
 using DriverAssistant.Mobile.Pages.Login;
+using Firebase.Messaging;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -113,8 +114,8 @@ namespace DriverAssistant.Tests
         [Fact]
         public void RootPageRegistersThePushToken()
         {
-            var token = "push-" + Guid.NewGuid();
-            phone.Resolve<IPushToken>().Token = token;
+            var token = FirebaseMessagingService.Token;
+            Assert.False(string.IsNullOrEmpty(token));
             var driver = phone.SignIn();
             phone.Until(() => { lock (phone.Server.State) return phone.OnServer(driver).DriverPushNotificationToken == token; });
         }
@@ -128,7 +129,7 @@ namespace DriverAssistant.Tests
             {
                 phone.OnServer(driver).DriverApiToken = Guid.NewGuid();
             }
-            phone.Resolve<ILocalPushNotice>().PushNotice(RemoteNotificationType.TopPriorityNotification, "Dispatch", "Call dispatch.");
+            Phone.Push(RemoteNotificationType.TopPriorityNotification, "Dispatch", "Call dispatch.");
             Assert.True(Phone.Notifications.Tap((int)RemoteNotificationType.TopPriorityNotification));
 
             phone.Until(() => phone.Page is TermsandConditionsPage);

@@ -66,7 +66,7 @@ namespace DriverAssistant.Tests
         public void MessageNotificationOpensMessagesAndReadingMarksThemRead()
         {
             phone.SignIn();
-            phone.Resolve<ILocalPushNotice>().PushNotice(RemoteNotificationType.DriverMessage, "New message", "Where are you?");
+            Phone.Push(RemoteNotificationType.DriverMessage, "New message", "Where are you?");
             Assert.True(Phone.Notifications.Tap((int)RemoteNotificationType.DriverMessage));
             phone.Until(() => phone.Page is DriverMessagesPage);
             var list = (CompanyMessageViewModel)phone.Page.BindingContext;

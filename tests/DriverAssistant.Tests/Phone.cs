@@ -20,6 +20,7 @@ using DriverAssistant.Mobile.Pages;
 using DriverAssistant.Mobile.Pages.Login;
 using DriverAssistant.Mobile.Pages.Stops;
 using DriverAssistant.Mobile.ViewModels;
+using Firebase.Messaging;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -118,6 +119,12 @@ namespace DriverAssistant.Tests
                 .SelectMany(Views));
 
         public static NotificationManager Notifications => (NotificationManager)AndroidApp.Context.GetSystemService(Context.NotificationService);
+
+        /// <summary>
+        /// A push message of this type arrives through Firebase.
+        /// </summary>
+        public static void Push(RemoteNotificationType type, string title, string body) => FirebaseMessagingService.ReceiveMessage(
+            new RemoteMessage(new Dictionary<string, string> { [Mobile.Droid.MainActivity.NotificationTypeExtra] = ((int)type).ToString() }, title, body));
 
         public static JobScheduler Scheduler => (JobScheduler)AndroidApp.Context.GetSystemService(Context.JobSchedulerService);
 

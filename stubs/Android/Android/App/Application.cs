@@ -48,6 +48,12 @@ namespace Android.App
         /// </summary>
         internal static void Launch(Intent intent)
         {
+            if (running.Count == 0)
+            {
+                // The app's process starts with its first activity, and Firebase with the process.
+                Firebase.Messaging.FirebaseMessagingService.Start();
+            }
+
             var type = intent.Component.Class.Type;
             var top = running.LastOrDefault();
             if (top != null && top.GetType() == type && type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop)
