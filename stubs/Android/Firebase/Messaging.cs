@@ -43,7 +43,7 @@ namespace Firebase.Messaging
 
         /// <summary>
         /// The phone receives a push message for the app (stand-in); returns once the app's
-        /// service has handled it.
+        /// service has handled it. Call it from another thread than the UI thread.
         /// </summary>
         public static void ReceiveMessage(RemoteMessage message)
         {
