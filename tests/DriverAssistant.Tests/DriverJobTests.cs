@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using DriverAssistant.Contracts.DriverApi;
 using DriverAssistant.Contracts.Shared;
@@ -37,7 +38,9 @@ namespace DriverAssistant.Tests
         public async Task TemperatureReadingIsSavedAndUploadedOnce()
         {
             var driver = phone.SignIn();
-            // Group 1 of the driver's copy has his id; its second stop asks for temperatures.
+            // Group 1 of the driver's copy has his id; its second stop asks for temperatures, which
+            // the first download into the empty store already records.
+            Assert.Contains(phone.Db.Query<LoadStop>().ToList(), s => s.TempReq);
             await phone.Resolve<IAuthenticatedAcceptService>().TryToAccept(driver.DriverId);
             phone.Sync();
             var stops = phone.Page;
@@ -124,8 +127,23 @@ namespace DriverAssistant.Tests
             phone.Tap("VIEW LOGS");
             phone.Until(() => phone.Page is JobLogPage);
             Assert.Contains(((JobLogPage)phone.Page).Logs, l => l.Contains("Successfully Scheduled Job"));
-            await phone.Ui(async () => await phone.Resolve<INavigateService>().PopAsync());
+            // Pops and removals work on the detail stack: a second log page, the first removed
+            // under it, then back to the settings, whose refresh timer runs again.
+            var navigation = phone.Resolve<INavigateService>();
+            var logs = phone.Page;
+            await phone.Ui(async () => await navigation.PushAsync<JobLogPage>());
+            phone.Run(() => navigation.RemovePage(logs));
+            await phone.Ui(async () => await navigation.PopAsync(false));
             phone.Until(() => phone.Page == settings);
+            await phone.Ui(async () => await navigation.PushAsync<JobLogPage>());
+            await phone.Ui(async () => await navigation.PushAsync<JobLogPage>());
+            await phone.Ui(async () => await navigation.PopToRootAsync(false));
+            phone.Until(() => phone.Page == settings);
+            await phone.Ui(async () => await navigation.PushAsync<JobLogPage>());
+            await phone.Ui(async () => await navigation.PopToRootAsync());
+            phone.Until(() => phone.Page == settings);
+            var timer = typeof(SettingsPage).GetField("SettingsChecker", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(phone.Ui(() => ((System.Timers.Timer)timer.GetValue(settings))?.Enabled) == true);
 
             // No pass is under way when the driver taps Sync Now, so the tap runs one.
             phone.Sync();

@@ -36,9 +36,7 @@ namespace DriverAssistant.Mobile.Helpers
 
         public Task<Page> PopAsync(bool animated)
         {
-            // Unlike the parameterless overload, this pops from the flyout page's own navigation,
-            // not from the detail stack.
-            return RootPage?.Navigation.PopAsync(animated);
+            return RootPage.Detail?.Navigation.PopAsync(animated);
         }
 
         public Task<Page> PopModalAsync()
@@ -53,12 +51,12 @@ namespace DriverAssistant.Mobile.Helpers
 
         public Task PopToRootAsync()
         {
-            return RootPage?.Navigation.PopToRootAsync();
+            return RootPage.Detail?.Navigation.PopToRootAsync();
         }
 
         public Task PopToRootAsync(bool animated)
         {
-            return RootPage?.Navigation.PopToRootAsync(animated);
+            return RootPage.Detail?.Navigation.PopToRootAsync(animated);
         }
 
         public Task PushAsync<T>() where T : Page
@@ -101,7 +99,7 @@ namespace DriverAssistant.Mobile.Helpers
 
         public void RemovePage(Page page)
         {
-            RootPage?.Navigation.RemovePage(page);
+            RootPage.Detail?.Navigation.RemovePage(page);
         }
 
         public void SetRootPage<T>() where T : Page

@@ -25,6 +25,13 @@ namespace DriverAssistant.Mobile.Pages.Info
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The timer is disposed when the page leaves the screen, so it starts again here.
+            if (SettingsChecker == null)
+            {
+                SettingsChecker = new System.Timers.Timer(15000);
+                SettingsChecker.Elapsed += SettingsChecker_Elapsed;
+                SettingsChecker.Enabled = true;
+            }
             // Refresh at once instead of waiting up to 15 seconds for the first tick; the handler
             // ignores both arguments.
             SettingsChecker_Elapsed(null, null);
