@@ -67,9 +67,25 @@ namespace DriverAssistant.Tests
             var png = BarcodePng("PALLET-0042");
             var shown = phone.Output.Count;
 
-            phone.In<AppointmentComponentsContainer>(v => v.OfType<TimePicker>().Single().Time = new TimeSpan(14, 30, 0));
-            phone.Press<AppointmentComponentsContainer>("Call", 0);
-            phone.Press<AppointmentComponentsContainer>("SAVE");
+            // The appointment falls on the other side of a daylight-saving change from today.
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            var summer = !TimeZoneInfo.FindSystemTimeZoneById("America/New_York").IsDaylightSavingTime(DateTimeOffset.Now);
+            var appointment = new DateTime(DateTime.Now.Year + 1, summer ? 7 : 1, 15);
+            try
+            {
+                Zone("America/New_York");
+                phone.In<AppointmentComponentsContainer>(v =>
+                {
+                    v.OfType<DatePicker>().Single().Date = appointment;
+                    v.OfType<TimePicker>().Single().Time = new TimeSpan(14, 30, 0);
+                });
+                phone.Press<AppointmentComponentsContainer>("Call", 0);
+                phone.Press<AppointmentComponentsContainer>("SAVE");
+            }
+            finally
+            {
+                Zone(zone);
+            }
             phone.Press<AcknowledgementComponentsContainer>("Acknowledge");
             phone.In<CheckListComponentsContainer>(v => v.OfType<Switch>().First(s => ((ChecklistComponentItem)s.BindingContext).Title == "One").IsToggled = true);
             phone.Press<CheckListComponentsContainer>("Save");
@@ -107,7 +123,7 @@ namespace DriverAssistant.Tests
             phone.Until(() => phone.Ui(() => stop.showCompleteButton && !stop.showSkipButton));
             var expected = new Dictionary<int, string>
             {
-                [1] = "T14:30:00", [2] = "\"Result\":true", [3] = "\"Result\":[\"One\"]", [5] = "\"Result\":true",
+                [1] = appointment.ToString("yyyy-MM-dd") + (summer ? "T14:30:00-04:00" : "T14:30:00-05:00"), [2] = "\"Result\":true", [3] = "\"Result\":[\"One\"]", [5] = "\"Result\":true",
                 [6] = Convert.ToBase64String(File.ReadAllBytes(png)), [7] = "\"Result\":\"PALLET-0042\",\"ResultType\":\"CODE_128\"",
                 [8] = "\"Result\":2", [9] = "\"Weight\":40", [10] = "\"Lift Gate\",\"Limited Access\"", [11] = "\"Result\":\"Picked Up\"",
                 [12] = "\"Result\":\"Pat Doe\"", [13] = "/9j/"
@@ -160,10 +176,17 @@ namespace DriverAssistant.Tests
         [Fact]
         public void CompletedStopListsItsRecordedResults()
         {
-            phone.SignIn();
+            var driver = phone.SignIn();
+            phone.Dispatch(driver, g => g[0].LoadStops.First().LoadStopComponents.Single(c => c.ComponentType == Contracts.Shared.Components.ComponentType.TextField).ComponentJSON = "{\"ValidationType\":1}");
+            phone.Sync();
             phone.TakeFirstOffer();
             phone.OpenStop("Best Buy", 11);
-            phone.In<TextFieldComponentsContainer>(v => v.OfType<Entry>().Single().Text = "Pat Doe");
+            phone.In<TextFieldComponentsContainer>(v =>
+            {
+                var entry = v.OfType<Entry>().Single();
+                Assert.Same(Keyboard.Numeric, entry.Keyboard);
+                entry.Text = "42";
+            });
             phone.Press<TextFieldComponentsContainer>("Save");
             phone.In<CapacityComponentsContainer>(v => Choose(v, "1/2 Truck"), 1);
             phone.In<ShipmentStatusComponentsContainer>(v => Choose(v, "En Route"), 1);
@@ -178,7 +201,13 @@ namespace DriverAssistant.Tests
             phone.Row(row);
             phone.Until(() => phone.Page is CompletedStopResultsPage);
             var page = phone.Page;
-            phone.Until(() => !new[] { "Pat Doe", "1/2 Truck", "En Route" }.Except(phone.Ui(() => Phone.Views(page).OfType<Label>().Select(l => l.Text))).Any());
+            phone.Until(() => !new[] { "42", "1/2 Truck", "En Route", "Please unpack the box at the drop." }.Except(phone.Ui(() => Phone.Views(page).OfType<Label>().Select(l => l.Text))).Any());
+        }
+
+        private static void Zone(string zone)
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
         }
 
         private T Server<T>(Func<DriverApi.Stub.DriverApiState, T> read)

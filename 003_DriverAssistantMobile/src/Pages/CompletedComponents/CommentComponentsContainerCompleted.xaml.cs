@@ -87,6 +87,7 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
 
             // Set fields from the database
             CommentText = result.Description;
+            Description = result.Description;
             // The loaded component is used without a null check, so the id must refer to a stored
             // component.
             Title = result.Title;

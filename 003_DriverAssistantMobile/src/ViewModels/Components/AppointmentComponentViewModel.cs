@@ -187,12 +187,12 @@ namespace DriverAssistant.Mobile.ViewModels.Components
                 appcomponent.ClientCompletedDateTimeOffset = DateTimeOffset.Now;
                 appcomponent.Dirty = true;
 
-                // Date and time pickers are joined using the phone's current UTC offset;
+                // Date and time pickers are joined using the phone's UTC offset on the picked day;
                 // milliseconds are dropped, so picking 14:30 on a day at offset -05:00 saves
                 // 14:30:00-05:00.
                 component.AppointmentDateTime = new DateTimeOffset(AppointmentDate.Year, AppointmentDate.Month,
                     AppointmentDate.Day, AppointmentTime.Hours, AppointmentTime.Minutes, AppointmentTime.Seconds,
-                    DateTimeOffset.Now.Offset);
+                    TimeZoneInfo.Local.GetUtcOffset(AppointmentDate.Date + AppointmentTime));
 
                 CompletedDateTime = appcomponent.ClientCompletedDateTimeOffset;
 
