@@ -76,9 +76,8 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 {
 
                     object componentRequest = null;
-                    // Signature and picture rows send the image file as base64 and need
-                    // ClientCompletedDateTimeOffset set, since .Value throws on null and ends the
-                    // whole pass.
+                    // Signature and picture rows send the image file as base64; like the other
+                    // types, a missing completion time falls back to now.
                     if (baseLoadStopComponent.ComponentType == ComponentType.eSignature)
                     {
                         var signatureCaptureComponent = baseLoadStopComponent.GetComponent<SignatureCaptureComponent>();
@@ -94,7 +93,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
                         componentRequest = new ImageCaptureComponentUpdateRequest
                         {
-                            CompletedDateTime = baseLoadStopComponent.ClientCompletedDateTimeOffset.Value,
+                            CompletedDateTime = baseLoadStopComponent.ClientCompletedDateTimeOffset ?? DateTimeOffset.Now,
                             FileName = Path.GetFileName(signatureCaptureComponent.ImageSavePath),
                             ImageData = Convert.ToBase64String(File.ReadAllBytes(signatureCaptureComponent.ImageSavePath))
                         };
@@ -111,7 +110,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
                         }
                         componentRequest = new ImageCaptureComponentUpdateRequest
                         {
-                            CompletedDateTime = baseLoadStopComponent.ClientCompletedDateTimeOffset.Value,
+                            CompletedDateTime = baseLoadStopComponent.ClientCompletedDateTimeOffset ?? DateTimeOffset.Now,
                             FileName = Path.GetFileName(imageCaptureComponent.ImageSavePath),
                             ImageData = Convert.ToBase64String(File.ReadAllBytes(imageCaptureComponent.ImageSavePath))
                         };

@@ -5,6 +5,7 @@ using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.LocalDB;
 using DriverAssistant.Mobile.Models;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace DriverAssistant.Mobile.Services
 {
@@ -33,7 +34,7 @@ namespace DriverAssistant.Mobile.Services
 
         public string PushToken => pushToken.Token;
 
-        public DriverDeviceType DeviceType => DriverDeviceType.Android;
+        public DriverDeviceType DeviceType => Device.RuntimePlatform == Device.iOS ? DriverDeviceType.iOS : DriverDeviceType.Android;
 
         public string ApiUrl
         {

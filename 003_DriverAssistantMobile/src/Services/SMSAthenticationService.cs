@@ -47,7 +47,7 @@ namespace DriverAssistant.Mobile.Services
                     var requestContentObj = new ShortCodeTokenRequest
                     {
                         ShortCodeToken = smscode,
-                        DeviceType = Contracts.Shared.DriverDeviceType.Android
+                        DeviceType = appSettings.DeviceType
                     };
 
                     var requestContent = new StringContent(JsonConvert.SerializeObject(requestContentObj), Encoding.UTF8, AcceptHeaderApplicationJson);

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using DriverAssistant.Contracts.Shared;
 using DriverAssistant.Mobile.Interfaces;
 using DriverAssistant.Mobile.Pages.Login;
 using Xamarin.Forms;
@@ -16,14 +15,16 @@ namespace DriverAssistant.Mobile.ViewModels
     {
         private readonly ISMSAthenticationService smsAthenticationService;
         private readonly INavigateService navigateService;
+        private readonly IAppSettings appSettings;
         private bool isLoading;
         private string phoneNumber;
         private string statusText;
 
-        public PhoneNumberVerificationViewModel(ISMSAthenticationService smsAthenticationService, INavigateService navigateService)
+        public PhoneNumberVerificationViewModel(ISMSAthenticationService smsAthenticationService, INavigateService navigateService, IAppSettings appSettings)
         {
             this.smsAthenticationService = smsAthenticationService;
             this.navigateService = navigateService;
+            this.appSettings = appSettings;
             TryAgain = new Command(async () => await RequestCodeAsync());
         }
 
@@ -75,7 +76,7 @@ namespace DriverAssistant.Mobile.ViewModels
             StatusText = string.Empty;
             try
             {
-                await smsAthenticationService.RequestAuthenticationCode(PhoneNumber, DriverDeviceType.Android);
+                await smsAthenticationService.RequestAuthenticationCode(PhoneNumber, appSettings.DeviceType);
                 navigateService.SetRootPage<AuthenticatingPage>();
             }
             catch (Exception ex)

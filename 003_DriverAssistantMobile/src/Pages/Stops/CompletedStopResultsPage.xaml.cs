@@ -71,16 +71,17 @@ namespace DriverAssistant.Mobile.Pages.Stops
             }
             else
             {
-                // Refresh walks only the children already added; stored components created after
-                // the first build are never picked up here.
-                foreach (var item in PreSeperatorContainerComponentsCompleted.Children)
+                // Refresh walks a copy of the children already added, since the first build may
+                // still be adding to them; stored components created after the first build are
+                // never picked up here.
+                foreach (var item in PreSeperatorContainerComponentsCompleted.Children.ToList())
                 {
                     // The cast relies on every child having been added by AddComponentsToPage,
                     // whose constraint requires IInitializeAsync.
                     await ((IInitializeAsync)item).OnAppearingAsync();
                 }
 
-                foreach (var item in DuringSeperatorContainerComponentsCompleted.Children)
+                foreach (var item in DuringSeperatorContainerComponentsCompleted.Children.ToList())
                 {
                     await ((IInitializeAsync)item).OnAppearingAsync();
                 }
