@@ -90,18 +90,16 @@ namespace DriverAssistant.Mobile.BackgroundSync
                         RequireDOTNumber = a.RequireDOTNumber
                     }).ToList();
 
-                // When the local table was empty, the fresh rows are inserted in bulk and their
-                // count is not added, so a first sync always returns 0.
+                // When the local table was empty, the fresh rows are inserted in bulk and counted.
                 if (existCompanyCount == 0 && comapnies.Any())
                 {
-                    var result = await driverContext.InsertAllAsync(comapnies);
+                    count += await driverContext.InsertAllAsync(comapnies);
                 }
                 else
                 {
                     foreach (var comp in comapnies)
                     {
-                        // The count only grows here, per row reported by InsertOrReplaceAsync,
-                        // when companies already existed locally.
+                        // The count grows per row reported by InsertOrReplaceAsync.
                         count += await driverContext.InsertOrReplaceAsync(comp);
                     }
                 }

@@ -62,7 +62,7 @@ namespace DriverAssistant.Mobile.Services
 
             events?.OnError?.Invoke($"An error occured on the server. StatusCode: {response.StatusCode} returned");
             await response.Content.ReadAsStringAsync();
-            return new RestResponse<T> { HttpStatusCode = HttpStatusCode.OK, IsSuccess = false };
+            return new RestResponse<T> { HttpStatusCode = response.StatusCode, IsSuccess = false };
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace DriverAssistant.Mobile.Services
 
             // The photo keeps its own file name inside the MyDocuments folder.
             using (var stream = await photo.OpenReadAsync())
-            using (var newStream = File.OpenWrite(newFile))
+            using (var newStream = File.Create(newFile))
             {
                 await stream.CopyToAsync(newStream);
             }

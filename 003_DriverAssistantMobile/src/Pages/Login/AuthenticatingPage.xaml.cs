@@ -23,7 +23,12 @@ namespace DriverAssistant.Mobile.Pages.Login
             this.messagingCenter = messagingCenter;
             sMSRetrieverClient.Start( () => { this.androidLoginViewModel.StatusText = "Waiting on code"; },
                                       er => { this.androidLoginViewModel.StatusText = "Failure on code wait start " + er; } );
-                                     
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Subscribed on each appearing, since leaving the screen unsubscribes.
             messagingCenter.Subscribe<SMSCodeReceivedEvent>( this, SMSCodeReceivedEvent.name, a =>
             {
                 // Setting the bound Password updates the entry, whose TextChanged handler then

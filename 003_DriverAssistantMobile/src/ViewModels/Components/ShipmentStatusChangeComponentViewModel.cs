@@ -88,12 +88,10 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             {
                 if (!string.IsNullOrEmpty(newResult))
                 {
+                    SaveCommandRunning = true;
                     BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(LoadStopId);
                     ShipmentStatusChangeComponent statusComponent = component.GetComponent<ShipmentStatusChangeComponent>();
                     statusComponent.Result = newResult;
-                    // The flag is set only after the two reads above, so a call arriving during
-                    // those reads is not blocked.
-                    SaveCommandRunning = true;
                     component.SetComponent<ShipmentStatusChangeComponent>(statusComponent);
                     component.ClientCompletedDateTimeOffset = CompletedDateTime = DateTimeOffset.Now;
                     component.Dirty = true;

@@ -108,6 +108,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             if ((!signature.IsBlank))
             {
                 var sigImage = await signature.GetImageStreamAsync(SignatureImageFormat.Jpeg, new ImageConstructionSettings_() { ShouldCrop = true, StrokeColor = Color.Black, BackgroundColor = Color.White});
+                using (sigImage)
                 using (MemoryStream memory = new MemoryStream())
                 {
                     sigImage.CopyTo(memory);
@@ -128,8 +129,8 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             // The file name comes from the component id, for example sig42.jpg for id 42, so
             // signing again overwrites the earlier file.
             string fullpathtofile = Path.Combine(dbPath, string.Format("sig{0}.jpg", componentId));
-            // If the write fails the method returns without touching the record, so the component
-            // stays not completed.
+            // If the write fails the driver is told and the method returns without touching the
+            // record, so the component stays not completed.
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(fullpathtofile));
@@ -137,6 +138,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             }
             catch (Exception)
             {
+                await message.DisplayAlert("Error", "The signature could not be saved. Please sign again.", "OK");
                 return;
             }
             BaseLoadStopComponent loadComponent = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
