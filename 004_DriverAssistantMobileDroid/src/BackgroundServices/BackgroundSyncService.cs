@@ -30,17 +30,25 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
             {
 
             // Runs off the main thread in a fixed order: data sync, location upload, then
-            // temperature tracking.
+            // temperature tracking; a failure inside the pass is logged and ends the run.
             Task.Factory.StartNew(async () =>
             {
-                await container.Resolve<ISyncService>().RunOnce();
-                joblog.AddLog(tag + " ISyncService Finished", "OnStartJob");
-                await container.Resolve<IGeolocationServerSync>().SyncAsync(false);
-                joblog.AddLog(tag + " IGeolocationServerSync Finished", "OnStartJob");
+                try
+                {
+                    await container.Resolve<ISyncService>().RunOnce();
+                    joblog.AddLog(tag + " ISyncService Finished", "OnStartJob");
+                    await container.Resolve<IGeolocationServerSync>().SyncAsync(false);
+                    joblog.AddLog(tag + " IGeolocationServerSync Finished", "OnStartJob");
                     await container.Resolve<ITemperatureTrackingService>().RunOnce();
                     joblog.AddLog(tag + " ITemperatureTrackingService Finished", "OnStartJob");
                     // Marks the run done. False means the system does not retry it with backoff.
                     JobFinished(jobParams, false);
+                }
+                catch (Exception ex)
+                {
+                    joblog.AddLog(tag + ex.Message, "OnStartJob");
+                    JobFinished(jobParams, false);
+                }
             });
             }
             catch (Exception ex)
