@@ -23,7 +23,7 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
         private static readonly int JOB_ID = 44;
         public override bool OnStartJob(JobParameters jobParams)
         {
-            var container = DriverAssistant.Mobile.Droid.Helpers.DIContainer.Container;
+            var container = DIContainer.Container;
             IJobLog joblog = container.Resolve<IJobLog>();
                   joblog.AddLog(tag + " Beg", "OnStartJob");
             try
@@ -75,7 +75,7 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
 
         public static void StartService(Context context)
         {
-            var container = DriverAssistant.Mobile.Droid.Helpers.DIContainer.Container;
+            var container = DIContainer.Container;
             IJobLog joblog = container.Resolve<IJobLog>();
             joblog.AddLog(tag + "Background service starting.", "StartService");
             // 900000 ms is 15 minutes, the shortest period Android allows. A persisted job

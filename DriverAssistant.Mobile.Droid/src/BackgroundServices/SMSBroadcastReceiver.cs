@@ -24,9 +24,9 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
 
             // Only Success and Timeout are handled. Any other status is ignored.
             var status = (Statuses)extras.Get(SmsRetriever.ExtraStatus);
-            switch ((int)status.StatusCode)
+            switch (status.StatusCode)
             {
-                case (int)CommonStatusCodes.Success:
+                case CommonStatusCodes.Success:
                     string message = (string)extras.Get(SmsRetriever.ExtraSmsMessage);
                     string onetimecode = string.Empty;
                     if (!string.IsNullOrWhiteSpace(message))
@@ -37,8 +37,7 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
                         int end = message.IndexOf("Welcome");
                         if (start != -1 && end != -1)
                         {
-                            string temp = message.Substring(start, end - start);
-                            onetimecode = new string(temp.Where(c => char.IsDigit(c)).ToArray());
+                            onetimecode = new string(message.Substring(start, end - start).Where(c => char.IsDigit(c)).ToArray());
                         }
                     }
 
@@ -48,7 +47,7 @@ namespace DriverAssistant.Mobile.Droid.BackgroundServices
                         Code = onetimecode
                     }, SMSCodeReceivedEvent.name);
                     break;
-                case (int)CommonStatusCodes.Timeout:
+                case CommonStatusCodes.Timeout:
                     // Timeout means no matching SMS arrived while the retriever was waiting.
                     container.Resolve<Xamarin.Forms.IMessagingCenter>().Send(new SMSCodeTimeoutEvent(), SMSCodeTimeoutEvent.name);
                     break;

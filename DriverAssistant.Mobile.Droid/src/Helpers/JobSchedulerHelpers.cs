@@ -28,7 +28,7 @@ namespace DriverAssistant.Mobile.Droid.Helpers
             return jobScheduler.Schedule(jobinfo) == JobScheduler.ResultSuccess;
         }
 
-        public static bool isRunning(this Context context, int jobId)
+        public static bool IsRunning(this Context context, int jobId)
         {
             var jobScheduler = (JobScheduler)context.GetSystemService(Context.JobSchedulerService);
 

@@ -10,14 +10,14 @@ namespace DriverAssistant.Mobile.Droid.Helpers
         /// Appends one line to myfile.txt in the personal folder. Write errors are swallowed, so
         /// logging never throws to the caller.
         /// </summary>
-        public static void WriteExtra(string t)
+        public static void WriteExtra(string line)
         {
             string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "myfile.txt");
             try
             {
                 using (StreamWriter sw = new StreamWriter(path, true))
                 {
-                    sw.WriteLine(t);
+                    sw.WriteLine(line);
                 }
             }
             catch (Exception)
@@ -33,27 +33,27 @@ namespace DriverAssistant.Mobile.Droid.Helpers
             try
             {
                 string path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "myfile.txt");
-                var t = new string[0];
+                var lines = new string[0];
 
                 // Open the file to read from.
-                using (StreamReader sw = new StreamReader(path))
+                using (StreamReader reader = new StreamReader(path))
                 {
-                    t = sw.ReadToEnd().TrimEnd('\n').Split('\n');
+                    lines = reader.ReadToEnd().TrimEnd('\n').Split('\n');
                 }
                 // Once the file passes 100 lines, it is rewritten with its newest 50 lines, in
                 // order, to keep it bounded. The returned array still holds every line that was read.
-                if (t.Length > 100)
+                if (lines.Length > 100)
                 {
                     using (StreamWriter sw = new StreamWriter(path, false))
                     {
-                        foreach (var l in t.Skip(t.Length - 50))
+                        foreach (var line in lines.Skip(lines.Length - 50))
                         {
-                            sw.WriteLine(l);
+                            sw.WriteLine(line);
                         }
                     }
 
                 }
-                return t;
+                return lines;
             }
             catch (Exception)
             {
