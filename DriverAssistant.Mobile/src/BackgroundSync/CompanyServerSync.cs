@@ -32,7 +32,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
             int count = 0;
             try
             {
-                List<Company> comapnies = new List<Company>();
+                List<Company> companies = new List<Company>();
                 DriverAssistant.Contracts.DriverApi.CompanyRequest compReq = new DriverAssistant.Contracts.DriverApi.CompanyRequest();
 
                 // Each stored company is sent with its UpdatedDateTimeOffset, so the server can
@@ -41,23 +41,21 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
                 if (existCompanyCount > 0)
                 {
-                    var exisCompanycs = driverContext.Query<Company>().ToList();
+                    var existingCompanies = driverContext.Query<Company>().ToList();
 
-                    foreach (var exisCompc in exisCompanycs)
+                    foreach (var existingCompany in existingCompanies)
                     {
-                        var compReqDate = new DriverAssistant.Contracts.DriverApi.CompanyRequestDateTime()
+                        compReq.companyRequestDateTimes.Add(new DriverAssistant.Contracts.DriverApi.CompanyRequestDateTime()
                         {
-                            CompanyId = exisCompc.CompanyId,
-                            MaxUpdatedDateTime = exisCompc.UpdatedDateTimeOffset
-                        };
-
-                        compReq.companyRequestDateTimes.Add(compReqDate);
+                            CompanyId = existingCompany.CompanyId,
+                            MaxUpdatedDateTime = existingCompany.UpdatedDateTimeOffset
+                        });
                     }
                 }
 
                 // The HttpEvents handlers do nothing, so access-denied and error callbacks are
                 // ignored here.
-                var compcsResponse = await httpDataHelper.PostDataAsync<IEnumerable<CompanyResponse>>(
+                var companiesResponse = await httpDataHelper.PostDataAsync<IEnumerable<CompanyResponse>>(
                     new HttpEvents
                     {
                         OnAccessDenied = () => { },
@@ -67,9 +65,9 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     $"api/Companies/GetCompanies");
 
                 // A null response or null Model makes this assignment null, and the
-                // comapnies.Any() or foreach below then throws into the empty catch, so nothing is
+                // companies.Any() or foreach below then throws into the empty catch, so nothing is
                 // stored and count stays 0.
-                comapnies = compcsResponse?.Model?.
+                companies = companiesResponse?.Model?.
                     Select(a => new Company() {
                         City = a.City,
                         CompanyId = a.CompanyId,
@@ -91,13 +89,13 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     }).ToList();
 
                 // When the local table was empty, the fresh rows are inserted in bulk and counted.
-                if (existCompanyCount == 0 && comapnies.Any())
+                if (existCompanyCount == 0 && companies.Any())
                 {
-                    count += await driverContext.InsertAllAsync(comapnies);
+                    count += await driverContext.InsertAllAsync(companies);
                 }
                 else
                 {
-                    foreach (var comp in comapnies)
+                    foreach (var comp in companies)
                     {
                         // The count grows per row reported by InsertOrReplaceAsync.
                         count += await driverContext.InsertOrReplaceAsync(comp);
@@ -142,7 +140,6 @@ namespace DriverAssistant.Mobile.BackgroundSync
                         driverContext.Update(driver);
                     }              
                 }
-                driver = null;
             }
             catch (Exception ex)
             {

@@ -71,7 +71,6 @@ namespace DriverAssistant.Mobile.BackgroundSync
             try
             {
                 var baseLoadStopComponents = await driverContext.QueryAsync<BaseLoadStopComponent>().Where(a => a.Dirty).ToListAsync();
-                counter = 0;
                 foreach (var baseLoadStopComponent in baseLoadStopComponents)
                 {
 

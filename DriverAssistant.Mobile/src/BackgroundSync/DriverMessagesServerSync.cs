@@ -33,7 +33,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 // The highest stored MessageId is the lower bound of the server filter; 0 when no
                 // messages are stored, so all are requested.
                 var maxid = driverContext.Query<DriverMessage>().Max(a => (int?)a.MessageId) ?? 0;
-                var stopvms = new System.Collections.Generic.List<DriverMessage>();
+                var messages = new System.Collections.Generic.List<DriverMessage>();
 
 
                 var maxdatetime = driverContext.Query<DriverMessage>().Max(a => (DateTime?)a.UpdatedDateTime);
@@ -51,7 +51,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 }, url);
                 if (response.IsSuccess)
                 {
-                    stopvms.AddRange(response.Model.Select(a => new DriverMessage
+                    messages.AddRange(response.Model.Select(a => new DriverMessage
                     {
                         MessageId = a.MessageId,
                         CompanyId = a.CompanyId,
@@ -61,9 +61,9 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     }));
                 }
 
-                foreach (var stopvm in stopvms)
+                foreach (var message in messages)
                 {
-                    if (await driverContext.InsertOrReplaceAsync(stopvm) == 1)
+                    if (await driverContext.InsertOrReplaceAsync(message) == 1)
                     {
                         counter++;
                     }

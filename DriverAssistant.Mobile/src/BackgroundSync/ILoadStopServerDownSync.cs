@@ -5,7 +5,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
     public interface ILoadStopServerDownSync
     {
         /// <summary>
-        /// Returns the number of stops downloaded.
+        /// Returns the number of stop groups written.
         /// </summary>
         Task<int> SyncAsync();
     }

@@ -43,17 +43,17 @@ namespace DriverAssistant.Mobile.BackgroundSync
                 if (loadstopgroupcount > 0)
                 {
                     var list = driverContext.Query<LoadStopGroup>().ToList();
-                    foreach (var loadStopGroup1 in list)
+                    foreach (var storedGroup in list)
                     {
                         if (lastLoadStopGroup == null)
                         {
-                            lastLoadStopGroup = loadStopGroup1;
+                            lastLoadStopGroup = storedGroup;
                             continue;
                         }
 
-                        if (loadStopGroup1.UpdatedDateTimeOffset > lastLoadStopGroup.UpdatedDateTimeOffset)
+                        if (storedGroup.UpdatedDateTimeOffset > lastLoadStopGroup.UpdatedDateTimeOffset)
                         {
-                            lastLoadStopGroup = loadStopGroup1;
+                            lastLoadStopGroup = storedGroup;
                         }
                     }
                 }
@@ -64,7 +64,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     request.MaxUpdatedDateTime = lastLoadStopGroup.UpdatedDateTimeOffset;
                 }
 
-                var activestops = await httpDataHelper.PostDataAsync<System.Collections.Generic.IEnumerable<Contracts.LoadStopGroupDriverResponse>>(new HttpEvents
+                var response = await httpDataHelper.PostDataAsync<System.Collections.Generic.IEnumerable<Contracts.LoadStopGroupDriverResponse>>(new HttpEvents
                 {
                     OnAccessDenied = () => { },
                     OnError = msg => { },
@@ -77,55 +77,55 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
                 // A null response or Model throws here and the method returns 0 without writing
                 // anything.
-                foreach (var loadStopVM in activestops.Model)
+                foreach (var groupResponse in response.Model)
                 {
-                    var LoadStopGroup = new LoadStopGroup
+                    var loadStopGroup = new LoadStopGroup
                     {
-                        OfferAmount = loadStopVM.Offer,
-                        CompanyId = loadStopVM.CompanyId,
-                        CompletedDateTimeOffset = loadStopVM.CompletedDateTime,
-                        CreatedDateTimeOffset = loadStopVM.CreatedDateTime,
-                        Description = loadStopVM.Description,
-                        DriverId = loadStopVM.DriverId,
-                        LoadStopGroupId = loadStopVM.LoadStopGroupId,
-                        LoadStopGroupStatus = loadStopVM.LoadStopGroupStatus,
-                        UpdatedDateTimeOffset = loadStopVM.UpdatedDateTime
+                        OfferAmount = groupResponse.Offer,
+                        CompanyId = groupResponse.CompanyId,
+                        CompletedDateTimeOffset = groupResponse.CompletedDateTime,
+                        CreatedDateTimeOffset = groupResponse.CreatedDateTime,
+                        Description = groupResponse.Description,
+                        DriverId = groupResponse.DriverId,
+                        LoadStopGroupId = groupResponse.LoadStopGroupId,
+                        LoadStopGroupStatus = groupResponse.LoadStopGroupStatus,
+                        UpdatedDateTimeOffset = groupResponse.UpdatedDateTime
                     };
-                    LoadStopGroupList.Add(LoadStopGroup);
+                    LoadStopGroupList.Add(loadStopGroup);
 
-                    foreach (var stopVM in loadStopVM.LoadStops)
+                    foreach (var stopResponse in groupResponse.LoadStops)
                     {
                         var loadStop = new LoadStop
                         {
-                            City = stopVM.City,
-                            ContactName = stopVM.ContactName,
-                            Country = stopVM.Country,
-                            Latitude = stopVM.Latitude ?? 0,
-                            Longitude = stopVM.Longitude ?? 0,
-                            LoadStopId = stopVM.LoadStopId,
-                            OpenDateTimeOffset = stopVM.OpenDateTime,
-                            CloseDateTimeOffset = stopVM.CloseDateTime,
-                            CreatedDateTimeOffset = stopVM.CreatedDateTime,
-                            UpdatedDateTimeOffset = stopVM.UpdatedDateTime,
-                            State = stopVM.State,
-                            StopType = stopVM.StopType,
-                            LoadStopGroupId = LoadStopGroup.LoadStopGroupId,
-                            StopReferenceId = stopVM.StopReferenceId,
-                            StreetAddress = stopVM.StreetAddress,
-                            StreetAddress2 = stopVM.StreetAddress2,
-                            StreetAddress3 = stopVM.StreetAddress3,
-                            ZipCode = stopVM.ZipCode,
-                            DestinationName = stopVM.DestinationName,
+                            City = stopResponse.City,
+                            ContactName = stopResponse.ContactName,
+                            Country = stopResponse.Country,
+                            Latitude = stopResponse.Latitude ?? 0,
+                            Longitude = stopResponse.Longitude ?? 0,
+                            LoadStopId = stopResponse.LoadStopId,
+                            OpenDateTimeOffset = stopResponse.OpenDateTime,
+                            CloseDateTimeOffset = stopResponse.CloseDateTime,
+                            CreatedDateTimeOffset = stopResponse.CreatedDateTime,
+                            UpdatedDateTimeOffset = stopResponse.UpdatedDateTime,
+                            State = stopResponse.State,
+                            StopType = stopResponse.StopType,
+                            LoadStopGroupId = loadStopGroup.LoadStopGroupId,
+                            StopReferenceId = stopResponse.StopReferenceId,
+                            StreetAddress = stopResponse.StreetAddress,
+                            StreetAddress2 = stopResponse.StreetAddress2,
+                            StreetAddress3 = stopResponse.StreetAddress3,
+                            ZipCode = stopResponse.ZipCode,
+                            DestinationName = stopResponse.DestinationName,
                             Dirty = false,
                             // A Mobile_Message_Required component flags its stop as needing
                             // temperatures, on the first download as on later ones.
-                            TempReq = stopVM.LoadStopComponents.Any(a => a.ComponentType == ComponentType.Mobile_Message_Required),
-                            CompletedDateTimeOffset = stopVM.CompletedDateTime,
+                            TempReq = stopResponse.LoadStopComponents.Any(a => a.ComponentType == ComponentType.Mobile_Message_Required),
+                            CompletedDateTimeOffset = stopResponse.CompletedDateTime,
                         };
 
                         LoadStopList.Add(loadStop);
 
-                        foreach (var loadStopComponent in stopVM.LoadStopComponents)
+                        foreach (var loadStopComponent in stopResponse.LoadStopComponents)
                         {
                             var baseLoadStopComponent = new BaseLoadStopComponent
                             {
@@ -150,14 +150,14 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
                 int loadstopgroupinsertcount = 0;
                 int loadstopinsertcount = 0;
-                int loadstopcomponentninsertcount = 0;
+                int loadstopcomponentinsertcount = 0;
                 // An empty store gets a bulk insert; if any insert throws, all loads are purged so
                 // no partial tree is left.
                 if (loadstopgroupcount == 0)
                 {
                     try
                     {
-                        loadstopcomponentninsertcount += await driverContext.InsertAllAsync(BaseLoadStopComponentList);
+                        loadstopcomponentinsertcount += await driverContext.InsertAllAsync(BaseLoadStopComponentList);
                         loadstopinsertcount += await driverContext.InsertAllAsync(LoadStopList);
                         loadstopgroupinsertcount += await driverContext.InsertAllAsync(LoadStopGroupList);
                     }
@@ -172,7 +172,7 @@ namespace DriverAssistant.Mobile.BackgroundSync
                     // so a local change still waiting to upload is replaced.
                     foreach (var loadStopComponent in BaseLoadStopComponentList)
                     {
-                        loadstopcomponentninsertcount += driverContext.InsertOrReplace(loadStopComponent);
+                        loadstopcomponentinsertcount += driverContext.InsertOrReplace(loadStopComponent);
                     }
 
                     foreach (var loadStop in LoadStopList)

@@ -87,13 +87,13 @@ namespace DriverAssistant.Mobile.BackgroundSync
 
                 // The returned count decides below whether listeners are told that new stops
                 // arrived.
-                var loadsyned = await loadStopServerSync.SyncAsync();
+                var loadsSynced = await loadStopServerSync.SyncAsync();
 
                 await companyServerSync.SyncAsync();
 
                 // The event is sent only after company data is refreshed, so listeners see updated
                 // data with the new stops.
-                if (loadsyned > 0)
+                if (loadsSynced > 0)
                 {
                     messageCenterService.Send<NewLoadStopEvent>(new NewLoadStopEvent(), NewLoadStopEvent.name);
                 }

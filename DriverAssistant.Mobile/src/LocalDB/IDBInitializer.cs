@@ -10,7 +10,7 @@ namespace DriverAssistant.Mobile.LocalDB
         /// When running one time setup for test purposes, the direct path to the file is expected
         /// otherwise db path will need to be constructed and passed in.
         /// </summary>
-        /// <param name="dbpath">Path to db file</param>
-        SQLiteAsyncConnection Init(IDBConnectionString dbpath);
+        /// <param name="dbConnectionString">Path to db file</param>
+        SQLiteAsyncConnection Init(IDBConnectionString dbConnectionString);
     }
 }

@@ -17,14 +17,14 @@ namespace DriverAssistant.Mobile.LocalDB
     /// </summary>
     public class OfflineDebugDBInitializer : IDBInitializer
     {
-        public SQLiteAsyncConnection Init(IDBConnectionString dbpath)
+        public SQLiteAsyncConnection Init(IDBConnectionString dbConnectionString)
         {
             // Ticks storage matches the positional true passed by ReleaseDBInitializer, so date
             // columns are written the same way under both initializers.
-            var sqlliteAsync = new SQLiteAsyncConnection(dbpath.ConnectionString, dbpath.Flags, storeDateTimeAsTicks: true);
+            var asyncConnection = new SQLiteAsyncConnection(dbConnectionString.ConnectionString, dbConnectionString.Flags, storeDateTimeAsTicks: true);
             // GetConnection returns the synchronous connection that sits under the async wrapper;
             // holding its lock keeps async calls from running between the drop and the create.
-            var conn = sqlliteAsync.GetConnection();
+            var conn = asyncConnection.GetConnection();
             using (conn.Lock())
             {
                 DriverContext.DropTables(conn);
@@ -268,7 +268,7 @@ namespace DriverAssistant.Mobile.LocalDB
                 int loadStopComponentId = 1;
                 // The sequence counter is shared across stops, so stop 2's only task gets 1 and
                 // stop 1's tasks run 0, 2, 3 … 15 with a gap.
-                int s = 0;
+                int sequenceNumber = 0;
 
                 // The first six components are StopArrive tasks; from the capacity task onward
                 // they are StopDepart.
@@ -281,7 +281,7 @@ namespace DriverAssistant.Mobile.LocalDB
                     Title = "Temp Title is here",
                     Description = "This is the temp Desc here",
                     PostCompletedMessage = "Thanks for the temp!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Temperature,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -300,7 +300,7 @@ namespace DriverAssistant.Mobile.LocalDB
                     Title = "Temp Title is here",
                     Description = "This is the temp Desc here",
                     PostCompletedMessage = "Thanks for the temp!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Temperature,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -319,7 +319,7 @@ namespace DriverAssistant.Mobile.LocalDB
                     Title = "Signature",
                     Description = "Please provide signature for proof of delivery.",
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Signature,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -338,7 +338,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         ImageQualityType = ImageQualityType.Normal
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.ImageCapture,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -356,7 +356,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         Comment = "This is the comment component"
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Comment,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -377,7 +377,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         AppointmentDateTime = DateTimeOffset.Now
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Appointment,
                     ComponentStageType = ComponentStageType.StopArrive,
@@ -395,7 +395,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         Result = null
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Capacity,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -413,7 +413,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         Result = null
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.ShipmentStatus,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -432,7 +432,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         ResultType = string.Empty,
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.BarCodeScan,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -451,7 +451,7 @@ namespace DriverAssistant.Mobile.LocalDB
 
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Checklist,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -470,7 +470,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         ValidationType = ValidationType.Text
                     },
                     PostCompletedMessage = "Awesome!",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.TextField,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -491,7 +491,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         AffirmativeText = "Yes"
                     },
                     PostCompletedMessage = "This is a post completed message.",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Confirmation,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -509,7 +509,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         Result = false
                     },
                     PostCompletedMessage = "This is a post completed message.",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Acknowledgement,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -528,7 +528,7 @@ namespace DriverAssistant.Mobile.LocalDB
                         ImageQualityType = ImageQualityType.Normal
                     },
                     PostCompletedMessage = "This is a post completed message.",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.ImageCapture,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -539,7 +539,7 @@ namespace DriverAssistant.Mobile.LocalDB
 
                 // Three commodity lines: 1 pallet at 32 lbs, 20 boxes at 15 lbs and 4 items at 23
                 // lbs.
-                var comp = new BaseLoadStopComponent()
+                conn.Insert(new BaseLoadStopComponent()
                 {
                     Title = "Commodity",
                     Description = "List of Commodities",
@@ -579,18 +579,16 @@ namespace DriverAssistant.Mobile.LocalDB
                         }
                     },
                     PostCompletedMessage = "This is a post completed message.",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Commodity,
                     ComponentStageType = ComponentStageType.StopDepart,
                     LoadStopId = 1,
                     Dirty = false,
                     ClientCompletedDateTimeOffset = null
-                };
+                });
 
-                conn.Insert(comp);
-
-                var accessorial = new BaseLoadStopComponent()
+                conn.Insert(new BaseLoadStopComponent()
                 {
                     Title = "Accessorial",
                     Description = "List of Accessorials",
@@ -603,7 +601,7 @@ namespace DriverAssistant.Mobile.LocalDB
 
                     },
                     PostCompletedMessage = "This is a post completed message.",
-                    SequenceNumber = s++,
+                    SequenceNumber = sequenceNumber++,
                     LoadStopComponentId = loadStopComponentId++,
                     ComponentType = ComponentType.Accessorial,
                     ComponentStageType = ComponentStageType.StopDepart,
@@ -611,14 +609,12 @@ namespace DriverAssistant.Mobile.LocalDB
                     Dirty = false,
                     ClientCompletedDateTimeOffset = null
 
-                };
-
-                conn.Insert(accessorial);
+                });
             }
 
             // The caller gets the async wrapper; all seeding above went through its synchronous
             // connection.
-            return sqlliteAsync;
+            return asyncConnection;
         }
     }
 }

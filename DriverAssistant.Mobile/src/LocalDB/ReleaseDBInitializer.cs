@@ -10,17 +10,17 @@ namespace DriverAssistant.Mobile.LocalDB
     /// </summary>
     public class ReleaseDBInitializer : IDBInitializer
     {
-        public SQLiteAsyncConnection Init(IDBConnectionString dbpath)
+        public SQLiteAsyncConnection Init(IDBConnectionString dbConnectionString)
         {
-            var sqlliteAsync = new SQLiteAsyncConnection(dbpath.ConnectionString, dbpath.Flags, true);
-            var conn = sqlliteAsync.GetConnection();
+            var asyncConnection = new SQLiteAsyncConnection(dbConnectionString.ConnectionString, dbConnectionString.Flags, true);
+            var conn = asyncConnection.GetConnection();
 
             using (conn.Lock())
             {
                 DriverContext.CreateTables(conn);
             }
 
-            return sqlliteAsync;
+            return asyncConnection;
         }
     }
 }
