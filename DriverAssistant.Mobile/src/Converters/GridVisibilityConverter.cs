@@ -17,7 +17,7 @@ namespace DriverAssistant.Mobile.Converters
 
             // Visible rows take a single star share of the remaining space, not their content
             // size.
-            return visible ? new GridLength(1, GridUnitType.Star) : new GridLength(0);
+            return visible ? GridLength.Star : new GridLength(0);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

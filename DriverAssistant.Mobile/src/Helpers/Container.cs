@@ -10,7 +10,7 @@ namespace DriverAssistant.Mobile.Helpers
     /// </summary>
     public class Container : Interfaces.IContainer
     {
-        readonly Autofac.IContainer autofactContainer;
+        readonly Autofac.IContainer autofacContainer;
         readonly IComponentContext componentContext;
 
         public Container(IComponentContext componentContext)
@@ -20,36 +20,36 @@ namespace DriverAssistant.Mobile.Helpers
 
         public Container(Autofac.IContainer container)
         {
-            autofactContainer = container;
+            autofacContainer = container;
         }
 
         public T Resolve<T>()
         {
-            if (autofactContainer == null)
+            if (autofacContainer == null)
             {
                 return componentContext.Resolve<T>();
             }
-            return autofactContainer.Resolve<T>();
+            return autofacContainer.Resolve<T>();
         }
 
         public T Resolve<T, T1>(T1 parameter)
         {
-            if (autofactContainer == null)
+            if (autofacContainer == null)
             {
                 // The TypedParameter is matched by its type T1 against the constructor parameters
                 // of T.
                 return componentContext.Resolve<T>(new TypedParameter(typeof(T1), parameter));
             }
-            return autofactContainer.Resolve<T>(new TypedParameter(typeof(T1), parameter));
+            return autofacContainer.Resolve<T>(new TypedParameter(typeof(T1), parameter));
         }
 
         public object Resolve(Type t)
         {
-            if (autofactContainer == null)
+            if (autofacContainer == null)
             {
                 return componentContext.Resolve(t);
             }
-            return autofactContainer.Resolve(t);
+            return autofacContainer.Resolve(t);
         }
     }
 }

@@ -230,8 +230,6 @@ namespace DriverAssistant.Mobile.Helpers
             builder.RegisterType<SignaturePageViewModel>();
             builder.RegisterType<BarCodeScanViewModel>();
             builder.RegisterType<ChecklistComponentViewModel>();
-            // A list item type registered as a view model so each checklist entry can be resolved
-            // with its own dependencies.
             builder.RegisterType<ChecklistComponentItem>();
             builder.RegisterType<TextFieldComponentViewModel>();
             builder.RegisterType<ScanPageViewModel>();
@@ -250,8 +248,6 @@ namespace DriverAssistant.Mobile.Helpers
             builder.RegisterType<ActiveStopsViewModel>();
             builder.RegisterType<TemperatureViewModel>();
             builder.RegisterType<AccessorialCompletedViewModel>();
-            // Fully qualified names keep these types apart from same-named types in the imported
-            // namespaces.
             builder.RegisterType<DriverAssistant.Mobile.ViewModels.CompletedViewModel.AcknowledgementCompletedViewModel>();
             builder.RegisterType<DriverAssistant.Mobile.ViewModels.CompletedViewModel.AppointmentCompletedViewModel>();
             

@@ -112,19 +112,19 @@ namespace DriverAssistant.Mobile.Helpers
         /// Max and Min take a compiled delegate rather than an expression, so the values are
         /// computed in memory over the rows read under the lock.
         /// </summary>
-        public F Max<F>(Func<T, F> predExpr)
+        public F Max<F>(Func<T, F> selector)
 		{
             using (((SQLiteConnectionWithLock)tableQuery.Connection).Lock())
             {
-                return tableQuery.Max(predExpr);
+                return tableQuery.Max(selector);
             }
         }
 
-        public F Min<F>(Func<T, F> predExpr)
+        public F Min<F>(Func<T, F> selector)
         {
             using (((SQLiteConnectionWithLock)tableQuery.Connection).Lock())
             {
-                return tableQuery.Min(predExpr);
+                return tableQuery.Min(selector);
             }
         }
 

@@ -27,7 +27,6 @@ namespace DriverAssistant.Mobile.Helpers
         /// </summary>
         public virtual void Report(Exception exception = null, Severity warningLevel = Severity.Warning)
         {
-            string message = $"{warningLevel}-{exception}";
         }
 
     }

@@ -49,9 +49,9 @@ namespace DriverAssistant.Mobile.Interfaces
         /// <summary>
         /// Max and Min take a delegate rather than an expression.
         /// </summary>
-        F Max<F>(Func<T, F> predExpr);
+        F Max<F>(Func<T, F> selector);
 
-        F Min<F>(Func<T, F> predExpr);
+        F Min<F>(Func<T, F> selector);
 
         bool Any(Expression<Func<T, bool>> predExpr);
     }
