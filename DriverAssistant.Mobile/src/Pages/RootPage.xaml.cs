@@ -27,12 +27,12 @@ namespace DriverAssistant.Mobile.Pages
             IPermissionService permissionService, 
             ICleanupLoadStops cleanupLoadStops,
             IPushTokenServerSync pushTokenServerSync,
-            ISpecialLocationTrackingRequest specialLocationTrackingRequest, RemoteNotificationType? enumType)
+            ISpecialLocationTrackingRequest specialLocationTrackingRequest, RemoteNotificationType? notificationType)
         {
             this.specialLocationTrackingRequest = specialLocationTrackingRequest;
             this.permissionService = permissionService;
             this.cleanupLoadStops = cleanupLoadStops;
-            this.enumType = enumType;
+            this.notificationType = notificationType;
             this.pushTokenServerSync = pushTokenServerSync;
             Flyout = menuPage;
 
@@ -56,7 +56,7 @@ namespace DriverAssistant.Mobile.Pages
         /// Notification that launched the app; cleared once handled so a later OnAppearing does not
         /// open the same page again.
         /// </summary>
-        private RemoteNotificationType? enumType;
+        private RemoteNotificationType? notificationType;
 
         protected override async void OnAppearing()
         {
@@ -67,22 +67,22 @@ namespace DriverAssistant.Mobile.Pages
             await cleanupLoadStops.CleanupAsync(LoadStopStatus.TransferOpenToInArrivalYardWithWarning);
             await cleanupLoadStops.CleanupAsync(LoadStopStatus.TransferOpenToInArrivalYard);
 
-            if (enumType.HasValue && enumType.Equals(RemoteNotificationType.EnterTemperature))
+            if (notificationType.HasValue && notificationType.Equals(RemoteNotificationType.EnterTemperature))
             {
                 await navigate.PushModalAsync<EnterTemperaturePage>();
-                enumType = null;
+                notificationType = null;
             }
 
             // Top priority notifications open nothing here; the value is only cleared.
-            if (enumType.HasValue && enumType.Equals(RemoteNotificationType.TopPriorityNotification))
+            if (notificationType.HasValue && notificationType.Equals(RemoteNotificationType.TopPriorityNotification))
             {
-                enumType = null;
+                notificationType = null;
             }
 
-            if (enumType.HasValue && enumType.Equals(RemoteNotificationType.DriverMessage))
+            if (notificationType.HasValue && notificationType.Equals(RemoteNotificationType.DriverMessage))
             {
                 await navigate.PushAsync<DriverMessagesPage>();
-                enumType = null;
+                notificationType = null;
             }
 
             await pushTokenServerSync.RegisterTokenAsync();

@@ -50,8 +50,8 @@ namespace DriverAssistant.Mobile.Services
             if (response.IsSuccessStatusCode)
             {
                 var responseString = await response.Content.ReadAsStringAsync();
-                var restResponse = JsonConvert.DeserializeObject<T>(responseString);
-                return new RestResponse<T> { IsSuccess = true, HttpStatusCode = response.StatusCode, Model = restResponse };
+                var model = JsonConvert.DeserializeObject<T>(responseString);
+                return new RestResponse<T> { IsSuccess = true, HttpStatusCode = response.StatusCode, Model = model };
             }
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -84,12 +84,12 @@ namespace DriverAssistant.Mobile.Services
                 {
                     // Caller-supplied HttpContent is sent as is, and the key header is added to
                     // that same content object.
-                    if (content is HttpContent cc)
+                    if (content is HttpContent httpContent)
                     {
                         // APIToken!.Value throws when no token is stored; the general catch below
                         // turns that into an OnError message.
-                        cc.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
-                        using (var response = await httpClient.PostAsync(uri, content as HttpContent))
+                        httpContent.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
+                        using (var response = await httpClient.PostAsync(uri, httpContent))
                         {
                             return await this.DeserializeResponseAsync<T>(response, events);
                         }
@@ -98,7 +98,6 @@ namespace DriverAssistant.Mobile.Services
                     // Any other object is serialized to UTF-8 JSON.
                     var json = JsonConvert.SerializeObject(content);
                     var jsonContent = new StringContent(json, System.Text.Encoding.UTF8, AcceptHeaderApplicationJson);
-                    var length = json.Length;
                     jsonContent.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
                     using (var response = await httpClient.PostAsync(uri, jsonContent))
                     {
@@ -107,10 +106,10 @@ namespace DriverAssistant.Mobile.Services
                 }
                 else
                 {
-                    if (content is HttpContent cc)
+                    if (content is HttpContent httpContent)
                     {
-                        cc.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
-                        using (var response = await httpClient.PutAsync(uri, content as HttpContent))
+                        httpContent.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
+                        using (var response = await httpClient.PutAsync(uri, httpContent))
                         {
                             return await this.DeserializeResponseAsync<T>(response, events);
                         }
@@ -118,7 +117,6 @@ namespace DriverAssistant.Mobile.Services
 
                     var json = JsonConvert.SerializeObject(content);
                     var jsonContent = new StringContent(json, System.Text.Encoding.UTF8, AcceptHeaderApplicationJson);
-                    var length = json.Length;
                     jsonContent.Headers.Add(authenticationKeyName, settings.APIToken!.Value.ToString());
                     using (var response = await httpClient.PutAsync(uri, jsonContent))
                     {

@@ -36,12 +36,12 @@ namespace DriverAssistant.Mobile.Services
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "ValmetorImages");
             // CreateDirectory does nothing when the folder already exists, so it is safe to call
             // on every capture.
-            var directoryInfo = Directory.CreateDirectory(folder);
+            Directory.CreateDirectory(folder);
 
             // save the file into local storage
             var newFile = Path.Combine(folder, photo.FileName);
 
-            // The photo keeps its own file name inside the MyDocuments folder.
+            // The photo keeps its own file name inside the ValmetorImages folder.
             using (var stream = await photo.OpenReadAsync())
             using (var newStream = File.Create(newFile))
             {

@@ -69,9 +69,8 @@ namespace DriverAssistant.Mobile.Services
                             return pingResponse;
                         }
 
-                        var resp = await response.Content.ReadAsStringAsync();
                         pingResponse.responseStatus = PingResponses.GoodResponse;
-                        pingResponse.versionInfo = resp;
+                        pingResponse.versionInfo = await response.Content.ReadAsStringAsync();
                         return pingResponse;
                     }
                 }

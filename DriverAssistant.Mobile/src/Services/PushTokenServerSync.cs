@@ -61,15 +61,14 @@ namespace DriverAssistant.Mobile.Services
                         DeviceType = appSettings.DeviceType,
                         PushNotificationToken = push_token
                     };
-                    var ss = JsonConvert.SerializeObject(request);
-                    var content = new StringContent(ss, Encoding.UTF8, AcceptHeaderApplicationJson);
+                    var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, AcceptHeaderApplicationJson);
                     using (var response = await client.PutAsync("api/pushtoken/refresh", content))
                     {
                         // For an error status other than 401, the body is read and true is
                         // returned with no event sent.
                         if (!response.IsSuccessStatusCode && response.StatusCode != HttpStatusCode.Unauthorized)
                         {
-                            var resp = await response.Content.ReadAsStringAsync();
+                            await response.Content.ReadAsStringAsync();
                             return true;
                         }
                         else if (response.StatusCode == HttpStatusCode.Unauthorized)

@@ -59,8 +59,7 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
             return Task.CompletedTask;
         }
         /// <summary>
-        /// Selection does nothing because the completed step is read-only; the handler exists so
-        /// XAML wiring to it still resolves.
+        /// Selection does nothing because the completed step is read-only.
         /// </summary>
         public async void HandleItemSelected(object sender, SelectedItemChangedEventArgs e)
         {

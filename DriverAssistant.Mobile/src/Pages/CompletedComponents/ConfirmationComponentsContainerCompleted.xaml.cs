@@ -60,7 +60,7 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
 		public async Task InitializeAsync(int id)
 		{
 			var loadStopComponent = await driverContext.GetAsync<BaseLoadStopComponent>(id);
-			var textComponent = loadStopComponent.GetComponent<ConfirmationComponent>();
+			var confirmationComponent = loadStopComponent.GetComponent<ConfirmationComponent>();
 
 			Title = loadStopComponent.Title;
 			Description = loadStopComponent.Description;

@@ -60,12 +60,12 @@ namespace DriverAssistant.Mobile.Pages.CompletedComponents
         {
             // Title and Description come from the stored step, while the entered text comes from
             // its text-field component.
-            var takenDB = await driverContext.GetAsync<BaseLoadStopComponent>(id);
-            var taken = takenDB.GetComponent<Contracts.Shared.Components.TextFieldComponent>();
+            var baseComponent = await driverContext.GetAsync<BaseLoadStopComponent>(id);
+            var component = baseComponent.GetComponent<Contracts.Shared.Components.TextFieldComponent>();
             
-            Title = takenDB.Title;
-            Description = takenDB.Description;
-            Result = taken.Result;
+            Title = baseComponent.Title;
+            Description = baseComponent.Description;
+            Result = component.Result;
         }
 
         /// <summary>

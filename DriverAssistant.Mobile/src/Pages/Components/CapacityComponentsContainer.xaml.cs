@@ -24,7 +24,7 @@ namespace DriverAssistant.Mobile.Pages.Components
             {
                 // SelectedIndexChanged also fires when the TwoWay binding sets ResultType, for
                 // example during load, so a save can run without a user choice.
-                ViewModel.SaveCapacityCommandCommand(selectedValue.ToString());
+                ViewModel.SaveCapacityCommand(selectedValue.ToString());
             }
         }
 

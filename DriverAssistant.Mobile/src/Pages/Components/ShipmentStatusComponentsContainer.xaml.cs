@@ -11,11 +11,11 @@ namespace DriverAssistant.Mobile.Pages.Components
     {
         public ShipmentStatusChangeComponentViewModel ViewModel;
 
-        public ShipmentStatusComponentsContainer(ShipmentStatusChangeComponentViewModel statusView)
+        public ShipmentStatusComponentsContainer(ShipmentStatusChangeComponentViewModel viewModel)
         {
             InitializeComponent();
             // The XAML bindings resolve against this view model.
-            BindingContext = ViewModel = statusView;
+            BindingContext = ViewModel = viewModel;
         }
 
         public async Task InitializeAsync(int id)

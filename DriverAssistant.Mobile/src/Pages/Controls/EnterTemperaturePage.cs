@@ -23,7 +23,7 @@ namespace DriverAssistant.Mobile.Pages.Controls
             base.OnAppearing();
             // The picker's list is filled here on every appearance rather than in the constructor.
             // The void override means failures from this call are not caught by the caller.
-            await ViewModel.SetRangeOfTemeprature();
+            await ViewModel.SetRangeOfTemperature();
         }
 
         

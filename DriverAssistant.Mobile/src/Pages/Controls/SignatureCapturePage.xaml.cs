@@ -14,7 +14,7 @@ namespace DriverAssistant.Mobile.Pages.Controls
 
         public SignatureCapturePage(INavigateService navigateService,
             IDriverContext driverContext,
-            ISaveFilePath dbBasePath,
+            ISaveFilePath saveFilePath,
             IMessageService message,
             IAuthenticatedSyncService authenticate,
             int componentId)
@@ -25,7 +25,7 @@ namespace DriverAssistant.Mobile.Pages.Controls
             var signatureService = new Services.SignatureService(padView);
             BindingContext = ViewModel = new SignaturePageViewModel(navigateService,
                 driverContext,
-                dbBasePath,
+                saveFilePath,
                 message,
                 authenticate,
                 signatureService);

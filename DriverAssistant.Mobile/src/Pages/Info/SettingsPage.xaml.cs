@@ -64,10 +64,10 @@ namespace DriverAssistant.Mobile.Pages.Info
 
             base.OnDisappearing();
 
-            StopThread();
+            StopTimer();
         }
 
-        private void StopThread()
+        private void StopTimer()
         {
             SettingsChecker?.Stop();
             SettingsChecker?.Dispose();

@@ -13,16 +13,16 @@ namespace DriverAssistant.Mobile.Pages.Login
     public partial class AuthenticatingPage : ContentPage
     {
         private readonly IMessagingCenter messagingCenter;
-        private readonly AuthenticationViewModel androidLoginViewModel;
+        private readonly AuthenticationViewModel authenticationViewModel;
 
-        public AuthenticatingPage( AuthenticationViewModel androidLoginViewModel,
+        public AuthenticatingPage( AuthenticationViewModel authenticationViewModel,
                                IMessagingCenter messagingCenter, ISMSRetrieverClient sMSRetrieverClient )
         {
             InitializeComponent();
-            BindingContext = this.androidLoginViewModel = androidLoginViewModel;
+            BindingContext = this.authenticationViewModel = authenticationViewModel;
             this.messagingCenter = messagingCenter;
-            sMSRetrieverClient.Start( () => { this.androidLoginViewModel.StatusText = "Waiting on code"; },
-                                      er => { this.androidLoginViewModel.StatusText = "Failure on code wait start " + er; } );
+            sMSRetrieverClient.Start( () => { this.authenticationViewModel.StatusText = "Waiting on code"; },
+                                      er => { this.authenticationViewModel.StatusText = "Failure on code wait start " + er; } );
         }
 
         protected override void OnAppearing()
@@ -33,7 +33,7 @@ namespace DriverAssistant.Mobile.Pages.Login
             {
                 // Setting the bound Password updates the entry, whose TextChanged handler then
                 // starts sign-in.
-                this.androidLoginViewModel.Password = a.Code;
+                this.authenticationViewModel.Password = a.Code;
             } );
         }
 
@@ -51,9 +51,9 @@ namespace DriverAssistant.Mobile.Pages.Login
         private async void AutoFillControl_TextChanged( object sender, TextChangedEventArgs e )
         {
             // The blank check keeps Count off a null Password.
-            if( !string.IsNullOrWhiteSpace( androidLoginViewModel.Password ) )
-                if( androidLoginViewModel.Password.Count( a => char.IsDigit( a ) ) == 6 )
-                    await androidLoginViewModel.TryAuthenticate();
+            if( !string.IsNullOrWhiteSpace( authenticationViewModel.Password ) )
+                if( authenticationViewModel.Password.Count( a => char.IsDigit( a ) ) == 6 )
+                    await authenticationViewModel.TryAuthenticate();
         }
     }
 }

@@ -90,29 +90,29 @@ namespace DriverAssistant.Mobile.Pages.Stops
             base.OnAppearing();
         }
 
-        async Task AddComponentsToPage<T>(ComponentType t) where T : ContentView, IInitializeAsync
+        async Task AddComponentsToPage<T>(ComponentType componentType) where T : ContentView, IInitializeAsync
         {
-            var commentEntities = await this.driverContext.QueryAsync<BaseLoadStopComponent>().Where(e => e.LoadStopId == loadStopid && e.ComponentType == t).ToListAsync();
+            var componentEntities = await this.driverContext.QueryAsync<BaseLoadStopComponent>().Where(e => e.LoadStopId == loadStopid && e.ComponentType == componentType).ToListAsync();
 
-            foreach (var commentEntity in commentEntities)
+            foreach (var componentEntity in componentEntities)
             {
                 try
                 {
                     // A fresh control is resolved per stored component, so three signatures give
                     // three separate views.
-                    var commentComponent = this.componentContainer.Resolve<T>();
+                    var componentView = this.componentContainer.Resolve<T>();
 
-                    await commentComponent.InitializeAsync(commentEntity.LoadStopComponentId);
+                    await componentView.InitializeAsync(componentEntity.LoadStopComponentId);
 
                     // Components with any stage other than PreLoad or DuringLoad are initialized
                     // but never added, so they do not appear.
-                    if (commentEntity.ComponentStageType.Equals(ComponentStageType.PreLoad))
+                    if (componentEntity.ComponentStageType.Equals(ComponentStageType.PreLoad))
                     {
-                        PreSeperatorContainerComponentsCompleted.Children.Add(commentComponent);
+                        PreSeperatorContainerComponentsCompleted.Children.Add(componentView);
                     }
-                    else if (commentEntity.ComponentStageType.Equals(ComponentStageType.DuringLoad))
+                    else if (componentEntity.ComponentStageType.Equals(ComponentStageType.DuringLoad))
                     {
-                        DuringSeperatorContainerComponentsCompleted.Children.Add(commentComponent);
+                        DuringSeperatorContainerComponentsCompleted.Children.Add(componentView);
                     }
                 }
                 catch (Exception)
