@@ -59,8 +59,7 @@ namespace DriverAssistant.Mobile.ViewModels
             // Picker offers only the company's charges that are not already recorded. The check
             // compares whole strings exactly, so "Lumper" and "lumper" count as different. For
             // example, allowed {A,B,C} and recorded {B} gives the picker {A,C}.
-            var picker = company.Accessorials.ToList().Where(e => !accessorialList.ToList().Any(f => f == e));
-            this.PickerAccessorials = new ObservableCollection<string>(picker);
+            this.PickerAccessorials = new ObservableCollection<string>(company.Accessorials.ToList().Where(e => !accessorialList.ToList().Any(f => f == e)));
             // Both collections are replaced rather than filled in place, so the view only sees the
             // new lists through the property-changed calls below.
             this.AccessorialItems = new ObservableCollection<string>(accessorialList);

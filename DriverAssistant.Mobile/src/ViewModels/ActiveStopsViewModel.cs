@@ -111,10 +111,10 @@ namespace DriverAssistant.Mobile.ViewModels
                     {
 
                     }
-                    var endTime = DateTime.Now - startTime;
+                    var elapsed = DateTime.Now - startTime;
                     // this is the minimum amount of time that the refresh panel will be shown for
                     // otherwise it can flash fast, and that looks ugly
-                    var minTimeRequired = (2000) - endTime.TotalMilliseconds;
+                    var minTimeRequired = (2000) - elapsed.TotalMilliseconds;
                     if (minTimeRequired > 0)
                     {
                         await Task.Delay((int)minTimeRequired);
@@ -146,16 +146,16 @@ namespace DriverAssistant.Mobile.ViewModels
             this.tempTrack = await this.tempService.IsTrackingDueAsync();
             // Only stops in accepted groups with no CompletedDateTime are listed.
             var loadStops = await this.creationLoadStopViewsFactory.GetLoadStops(a => a.LoadStopGroupStatus == DriverAssistant.Contracts.Shared.LoadStopStatus.Accepted, a => !a.CompletedDateTime.HasValue);
-            var tmp = new List<LoadStopsSeperatorHeaderViewModel>();
+            var groups = new List<LoadStopsSeperatorHeaderViewModel>();
             foreach (var item in loadStops)
             {
-                this.AddToAcceptedGroupByDates(item, tmp);
+                this.AddToAcceptedGroupByDates(item, groups);
             }
 
             // Groups are sorted by DateOrder, which is the open time of the last stop added to
             // that group. The order of stops within a day therefore depends on the order the
             // factory returns them.
-            LoadStopGroup = new ObservableCollection<LoadStopsSeperatorHeaderViewModel>(tmp.OrderBy(e => e.DateOrder));
+            LoadStopGroup = new ObservableCollection<LoadStopsSeperatorHeaderViewModel>(groups.OrderBy(e => e.DateOrder));
             // Set after LoadStopGroup so the empty-message flags reflect the new list.
             this.ShowEmptyMessage = !LoadStopGroup.Any();
         }
@@ -164,18 +164,18 @@ namespace DriverAssistant.Mobile.ViewModels
         {
             // Groups are matched by header text, so stops on the same weekday and date from
             // different years fall into one group.
-            var og = groups.FirstOrDefault(e => e.DisplayHeaderTitle == groupname);
-            if (og == null)
+            var group = groups.FirstOrDefault(e => e.DisplayHeaderTitle == groupname);
+            if (group == null)
             {
 
-                og = new LoadStopsSeperatorHeaderViewModel()
+                group = new LoadStopsSeperatorHeaderViewModel()
                 {
                     DisplayHeaderTitle = groupname
                 };
-                groups.Add(og);
+                groups.Add(group);
             }
-            og.Add(item);
-            return og;
+            group.Add(item);
+            return group;
         }
 
         private LoadStopsSeperatorHeaderViewModel AddToAcceptedGroupByDates(LoadStopViewModel item, List<LoadStopsSeperatorHeaderViewModel> groups)
@@ -184,16 +184,16 @@ namespace DriverAssistant.Mobile.ViewModels
             // date can differ from the local date near midnight.
             if (item.OpenDateTime.Date == DateTimeOffset.Now.Date)
             {
-                var og = this.AddToGroup(item, groups, "Today");
-                og.DateOrder = item.OpenDateTime;
-                return og;
+                var todayGroup = this.AddToGroup(item, groups, "Today");
+                todayGroup.DateOrder = item.OpenDateTime;
+                return todayGroup;
             }
 
             // For example, a stop opening on Friday 7 March gets the header "Friday, Mar 7", using
             // the current culture's day and month names.
-            var t = this.AddToGroup(item, groups, item.OpenDateTime.ToString("dddd, MMM d"));
-            t.DateOrder = item.OpenDateTime;
-            return t;
+            var group = this.AddToGroup(item, groups, item.OpenDateTime.ToString("dddd, MMM d"));
+            group.DateOrder = item.OpenDateTime;
+            return group;
         }
 
         /// <summary>

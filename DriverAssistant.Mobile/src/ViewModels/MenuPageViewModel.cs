@@ -128,7 +128,7 @@ namespace DriverAssistant.Mobile.ViewModels
 
       masterPageItem = MasterPageItems.FirstOrDefault(a => a.MenuPageNav == MenuPageNavs.RejectedStop);
       // Rejected is a catch-all: any group status other than Pending, Active or Completed counts
-      // here. Unlike the Pending count, it counts groups, not individual stops.
+      // here. Like the Pending count, it counts groups, not individual stops.
       if (masterPageItem != null)
         masterPageItem.Count = loadstopgrps.Where(e => e.LoadStopGroupStatus != DriverAssistant.Contracts.Shared.LoadStopStatus.Pending
                                                           && e.LoadStopGroupStatus != DriverAssistant.Contracts.Shared.LoadStopStatus.Active

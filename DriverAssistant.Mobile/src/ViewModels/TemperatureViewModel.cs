@@ -66,7 +66,7 @@ namespace DriverAssistant.Mobile.ViewModels
         /// <summary>
         /// The range is set before the selection: a new picker list clears the picker's selection.
         /// </summary>
-        public async Task SetRangeOfTemeprature()
+        public async Task SetRangeOfTemperature()
         {
             TemperatureRange = Enumerable.Range(MinTemperature, MaxTemperature - MinTemperature + 1).ToList();
             var last = await driverContext.QueryAsync<Models.Temperature>().OrderByDescending(a => a.TemperatureId).FirstOrDefaultAsync();

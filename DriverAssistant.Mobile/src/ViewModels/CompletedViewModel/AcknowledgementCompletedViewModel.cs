@@ -46,9 +46,9 @@ namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
         /// </summary>
         public async Task LoadAcknowledgement(int componentId)
         {
-            BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
-            Description = component1.Description;
-            Title = component1.Title;
+            BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
+            Description = component.Description;
+            Title = component.Title;
         }
 
     }

@@ -128,25 +128,25 @@ namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
 
         public async Task LoadAppointment(int componentId)
         {
-            BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
-            AppointmentComponent component2 = component1.GetComponent<AppointmentComponent>();
-            Title = component1.Title;
-            Description = component1.Description;
+            BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
+            AppointmentComponent appointment = component.GetComponent<AppointmentComponent>();
+            Title = component.Title;
+            Description = component.Description;
 
             // The date and time are kept only when the appointment has a value; otherwise the
             // defaults stay.
-            if (component2.AppointmentDateTime.HasValue)
+            if (appointment.AppointmentDateTime.HasValue)
             {
                 // Uses the DateTimeOffset's own clock time with its offset dropped, not converted
                 // to device time.
-                AppointmentDate = component2.AppointmentDateTime.Value.DateTime;
-                AppointmentTime = component2.AppointmentDateTime.Value.DateTime.TimeOfDay;
+                AppointmentDate = appointment.AppointmentDateTime.Value.DateTime;
+                AppointmentTime = appointment.AppointmentDateTime.Value.DateTime.TimeOfDay;
             }
 
-            PhoneNumber = component2.PhoneNumber;
-            ContactName = component2.ContactName;
+            PhoneNumber = appointment.PhoneNumber;
+            ContactName = appointment.ContactName;
             // Copies the stored flag; its default true is replaced on every load.
-            RequestTimeEnable = component2.RequestTimeFromDriver;
+            RequestTimeEnable = appointment.RequestTimeFromDriver;
         }
     }
 }

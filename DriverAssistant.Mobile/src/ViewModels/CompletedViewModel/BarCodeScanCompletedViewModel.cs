@@ -36,12 +36,12 @@ namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
 
         public async Task LoadBarCode(int componentId)
         {
-            BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
-            BarCodeScanComponent component2 = component1.GetComponent<BarCodeScanComponent>();
-            Title = component1.Title;
-            Description = component1.Description;
+            BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
+            BarCodeScanComponent barCode = component.GetComponent<BarCodeScanComponent>();
+            Title = component.Title;
+            Description = component.Description;
 
-            Result = component2.Result;
+            Result = barCode.Result;
             // Once a barcode exists, the configured description is replaced with a fixed caption
             // above the scanned value.
             if (Result != null)

@@ -81,12 +81,12 @@ namespace DriverAssistant.Mobile.ViewModels.CompletedViewModel
               
         public async Task LoadCapacity(int componentId)
         {
-            BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
-            CapacityComponent component2 = component1.GetComponent<CapacityComponent>();
-            Title = component1.Title;
-            Description = component1.Description;
+            BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
+            CapacityComponent capacity = component.GetComponent<CapacityComponent>();
+            Title = component.Title;
+            Description = component.Description;
             // A missing result becomes the enum's default value.
-            ResultType = component2.Result.GetValueOrDefault();
+            ResultType = capacity.Result.GetValueOrDefault();
         }
     }
 }

@@ -147,10 +147,6 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         {
             this.componentId = componentId;
             
-            // This query result is not used afterwards; the values come from the GetAsync below.
-            var baseComponent = await driverContext.QueryAsync<Models.BaseLoadStopComponent>().Where(c => c.LoadStopComponentId == componentId)
-                .FirstOrDefaultAsync();
-            
             var component = await driverContext.GetAsync<Models.BaseLoadStopComponent>(componentId);
             var accessorialComponent = component.GetComponent<AccessorialsComponent>();
             
@@ -161,12 +157,12 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
             var stop = await driverContext.GetAsync<LoadStop>(component.LoadStopId);
             var stopGroup = await driverContext.GetAsync<LoadStopGroup>(stop.LoadStopGroupId);
-            var comp = await driverContext.GetAsync<Models.Company>(stopGroup.CompanyId);
+            var company = await driverContext.GetAsync<Models.Company>(stopGroup.CompanyId);
 
             var accessorialList = accessorialComponent.Accessorials;
             // Offers only the company's services not already on the stop, compared
             // case-sensitively; for company [A, B, C] and stop [B], the picker holds [A, C].
-            var pickerAccessorialList = comp.Accessorials.ToList().Where(item => !accessorialList.ToList().Any(item2 => item2 == item));
+            var pickerAccessorialList = company.Accessorials.ToList().Where(item => !accessorialList.ToList().Any(item2 => item2 == item));
 
             // Both collections are replaced rather than refilled, so the views are told of the
             // change explicitly below.

@@ -50,12 +50,12 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         /// <summary>
         /// Ignores repeated taps while a save is running, so one acknowledgement writes only once.
         /// </summary>
-        bool SetCommodityButtonStatusRunning = false;
+        bool SaveCommandRunning = false;
         public async Task SetAwknowledgement(int loadstopComponentId)
         {
-            if (!SetCommodityButtonStatusRunning)
+            if (!SaveCommandRunning)
             {
-                SetCommodityButtonStatusRunning = true;
+                SaveCommandRunning = true;
                 var component = await driverContext.GetAsync<BaseLoadStopComponent>(loadstopComponentId);
                 component.Dirty = true;
                 var acknowledgement = component.GetComponent<AcknowledgementComponent>();
@@ -72,7 +72,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
                 // The guard is cleared before the alert, so a new tap is accepted while the
                 // message is still showing.
-                SetCommodityButtonStatusRunning = false;
+                SaveCommandRunning = false;
 
                 if (!string.IsNullOrEmpty(component.PostCompletedMessage))
                 {

@@ -16,7 +16,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
     {
         private IDriverContext driverContext { get; set; }
         private IMessageService messageService { get; set; }
-        private int stopId { get; set; }
+        private int componentId { get; set; }
         public ICommand callCommand { get; private set; }
         public ICommand SaveAppointment { get; private set; }
         /// <summary>
@@ -121,7 +121,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             this.authenticateService = authenticate;
 
             this.callCommand = new Command(async () => { await this.ExecuteCallCommand(); });
-            this.SaveAppointment = new Command(async (x) => { await SaveAppointmentCommand(stopId); });
+            this.SaveAppointment = new Command(async (x) => { await SaveAppointmentCommand(componentId); });
         }
 
         private async Task ExecuteCallCommand()
@@ -150,7 +150,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         /// </summary>
         public async Task SetId(int id)
         {
-            stopId = id;
+            componentId = id;
             var component = await driverContext.GetAsync<BaseLoadStopComponent>(id);
             var appointmentcomponent = component.GetComponent<AppointmentComponent>();
             // A stored appointment is shown in the phone's local time; with none yet, the current
@@ -181,32 +181,32 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             if (!SaveAppointmentCommandRunning)
             {
                 SaveAppointmentCommandRunning = true;
-                var appcomponent = await driverContext.GetAsync<BaseLoadStopComponent>(LoadStopComponentId);
-                var component = appcomponent.GetComponent<AppointmentComponent>();
+                var component = await driverContext.GetAsync<BaseLoadStopComponent>(LoadStopComponentId);
+                var appointment = component.GetComponent<AppointmentComponent>();
 
-                appcomponent.ClientCompletedDateTimeOffset = DateTimeOffset.Now;
-                appcomponent.Dirty = true;
+                component.ClientCompletedDateTimeOffset = DateTimeOffset.Now;
+                component.Dirty = true;
 
                 // Date and time pickers are joined using the phone's UTC offset on the picked day;
                 // milliseconds are dropped, so picking 14:30 on a day at offset -05:00 saves
                 // 14:30:00-05:00.
-                component.AppointmentDateTime = new DateTimeOffset(AppointmentDate.Year, AppointmentDate.Month,
+                appointment.AppointmentDateTime = new DateTimeOffset(AppointmentDate.Year, AppointmentDate.Month,
                     AppointmentDate.Day, AppointmentTime.Hours, AppointmentTime.Minutes, AppointmentTime.Seconds,
                     TimeZoneInfo.Local.GetUtcOffset(AppointmentDate.Date + AppointmentTime));
 
-                CompletedDateTime = appcomponent.ClientCompletedDateTimeOffset;
+                CompletedDateTime = component.ClientCompletedDateTimeOffset;
 
-                appcomponent.SetComponent<AppointmentComponent>(component);
+                component.SetComponent<AppointmentComponent>(appointment);
 
                 // A sync is only started when the local update changed a row.
-                if (await driverContext.UpdateAsync(appcomponent) != 0)
+                if (await driverContext.UpdateAsync(component) != 0)
                 {
                     authenticateService.TryToSyncFireandForget();
                 }
 
-                if (!string.IsNullOrEmpty(appcomponent.PostCompletedMessage))
+                if (!string.IsNullOrEmpty(component.PostCompletedMessage))
                 {
-                    await messageService.DisplayAlert(string.Empty, appcomponent.PostCompletedMessage, "OK");
+                    await messageService.DisplayAlert(string.Empty, component.PostCompletedMessage, "OK");
                 }
 
                 // Turns off the time entry once an appointment is saved; this setting is not

@@ -56,7 +56,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         /// The picker also reports the stored value when the load sets it, so a completed
         /// component that already holds this value is not saved again.
         /// </summary>
-        public async Task SaveCapacityCommandCommand(string selectedValue)
+        public async Task SaveCapacityCommand(string selectedValue)
         {
             var component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
             var capacity = component.GetComponent<CapacityComponent>();

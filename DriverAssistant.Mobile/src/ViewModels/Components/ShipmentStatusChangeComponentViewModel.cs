@@ -26,7 +26,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
         private string _Result;
 
-        private int LoadStopId { get; set; }
+        private int LoadStopComponentId { get; set; }
 
         private IAuthenticatedSyncService authenticateService;
 
@@ -60,11 +60,11 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         /// Walks component, then stop, then stop group, then company to find the company's status
         /// list; each lookup depends on the key read by the one before it.
         /// </summary>
-        public async Task LoadStatusById(int LoadStopId)
+        public async Task LoadStatusById(int loadStopComponentId)
         {
 
-            this.LoadStopId = LoadStopId;
-            BaseLoadStopComponent statusComponent = await driverContext.GetAsync<BaseLoadStopComponent>(this.LoadStopId);
+            this.LoadStopComponentId = loadStopComponentId;
+            BaseLoadStopComponent statusComponent = await driverContext.GetAsync<BaseLoadStopComponent>(this.LoadStopComponentId);
             Title = statusComponent.Title;
             Description = statusComponent.Description;
             CompletedDateTime = statusComponent.ClientCompletedDateTimeOffset;
@@ -89,7 +89,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
                 if (!string.IsNullOrEmpty(newResult))
                 {
                     SaveCommandRunning = true;
-                    BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(LoadStopId);
+                    BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(LoadStopComponentId);
                     ShipmentStatusChangeComponent statusComponent = component.GetComponent<ShipmentStatusChangeComponent>();
                     statusComponent.Result = newResult;
                     component.SetComponent<ShipmentStatusChangeComponent>(statusComponent);

@@ -63,8 +63,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             // saved.
             if (loadStopComponent.ClientCompletedDateTimeOffset.HasValue)
             {
-                SignatureCaptureComponent imageComponent = loadStopComponent.GetComponent<SignatureCaptureComponent>();
-                GetImage(imageComponent.ImageSavePath);
+                GetImage(loadStopComponent.GetComponent<SignatureCaptureComponent>().ImageSavePath);
             }
            
         }
@@ -87,8 +86,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         {
             if (fullPath.StartsWith("http"))
             {
-                Uri imagePath = new Uri(fullPath);
-                ImagePathDisplay = ImageSource.FromUri(imagePath);
+                ImagePathDisplay = ImageSource.FromUri(new Uri(fullPath));
             }
             else
             {

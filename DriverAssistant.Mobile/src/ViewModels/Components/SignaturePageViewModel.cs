@@ -28,7 +28,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
         private string ImagePath { get; set; }
 
-        private readonly string dbPath;
+        private readonly string signatureFolderPath;
 
         public ICommand SaveSignatureButton { get; private set; }
 
@@ -56,7 +56,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
 
 
 
-        public SignaturePageViewModel(INavigateService navigateService, IDriverContext driverContext, ISaveFilePath dbBasePath 
+        public SignaturePageViewModel(INavigateService navigateService, IDriverContext driverContext, ISaveFilePath saveFilePath 
             , IMessageService message, IAuthenticatedSyncService authenticate, ISignatureService signature)
         {
 
@@ -66,7 +66,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
             SaveSignatureButton = new Xamarin.Forms.Command(async () => await SaveSignature());
             CancelSignature = new Xamarin.Forms.Command(async () => await CancelFunction());
             // All signature files go in one folder under the app's base path.
-            dbPath = Path.Combine(dbBasePath.BaseFilePath, "Library1");
+            signatureFolderPath = Path.Combine(saveFilePath.BaseFilePath, "Library1");
             authenticateService = authenticate;
             this.signature = signature;
         }
@@ -128,7 +128,7 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         {
             // The file name comes from the component id, for example sig42.jpg for id 42, so
             // signing again overwrites the earlier file.
-            string fullpathtofile = Path.Combine(dbPath, string.Format("sig{0}.jpg", componentId));
+            string fullpathtofile = Path.Combine(signatureFolderPath, string.Format("sig{0}.jpg", componentId));
             // If the write fails the driver is told and the method returns without touching the
             // record, so the component stays not completed.
             try

@@ -81,18 +81,18 @@ namespace DriverAssistant.Mobile.ViewModels.Components
         {
 
             this.componentId = componentId;
-            BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(this.componentId);
+            BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(this.componentId);
             
-            TextFieldComponent component2 = component1.GetComponent<TextFieldComponent>();
+            TextFieldComponent textField = component.GetComponent<TextFieldComponent>();
   
             // Reads the UTC completion time here, while saving writes the local offset time.
-            CompletedDateTime = component1.ClientCompletedDateTimeUtc;
-            Title = component1.Title;
-            Description = component1.Description;
-            Result = component2.Result;
-            _ValidationType = component2.ValidationType;
+            CompletedDateTime = component.ClientCompletedDateTimeUtc;
+            Title = component.Title;
+            Description = component.Description;
+            Result = textField.Result;
+            _ValidationType = textField.ValidationType;
             OnPropertyChanged(nameof(KeyboardType));
-            BaseComponentId = component1.LoadStopComponentId;
+            BaseComponentId = component.LoadStopComponentId;
         }
 
         /// <summary>
@@ -106,21 +106,21 @@ namespace DriverAssistant.Mobile.ViewModels.Components
                 SaveCommandRunning = true;
                 if (!string.IsNullOrWhiteSpace(Result))
                 {
-                    BaseLoadStopComponent component1 = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
-                    TextFieldComponent component2 = component1.GetComponent<TextFieldComponent>();
-                    component2.Result = Result;
+                    BaseLoadStopComponent component = await driverContext.GetAsync<BaseLoadStopComponent>(componentId);
+                    TextFieldComponent textField = component.GetComponent<TextFieldComponent>();
+                    textField.Result = Result;
                     // Sets the stored completion time and the screen's completion time to the same
                     // instant.
-                    component1.ClientCompletedDateTimeOffset = CompletedDateTime = DateTimeOffset.Now;
-                    component1.Dirty = true;
-                    component1.SetComponent<TextFieldComponent>(component2);
-                    if (await driverContext.UpdateAsync(component1) != 0)
+                    component.ClientCompletedDateTimeOffset = CompletedDateTime = DateTimeOffset.Now;
+                    component.Dirty = true;
+                    component.SetComponent<TextFieldComponent>(textField);
+                    if (await driverContext.UpdateAsync(component) != 0)
                     {
                         authenticateService.TryToSyncFireandForget();
                     }
-                    if (!string.IsNullOrEmpty(component1.PostCompletedMessage))
+                    if (!string.IsNullOrEmpty(component.PostCompletedMessage))
                     {
-                        await messageService.DisplayAlert(string.Empty, component1.PostCompletedMessage, "OK");
+                        await messageService.DisplayAlert(string.Empty, component.PostCompletedMessage, "OK");
                     }
                 }
                 else
